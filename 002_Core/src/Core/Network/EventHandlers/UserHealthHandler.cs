@@ -1,0 +1,21 @@
+using GameCommonLibrary.DataProtocolCode;
+using GameCommonLibrary.MessagePackContent.World.Health;
+
+namespace Core.Network.EventHandlers
+{
+    /// <summary>
+    /// Receives information about the person's health.
+    /// </summary>
+    public class UserHealthHandler : EventHandlerBase<HealthInfo>
+    {
+        public UserHealthHandler(System.Action<HealthInfo> handleCallback) : base(handleCallback)
+        {
+        }
+
+        /// <summary>
+        /// Uses the same code as UpdatePetHealthHandler; anything routing by Code alone must handle
+        /// both handlers sharing it.
+        /// </summary>
+        public override EventCode Code => EventCode.UpdateUserHealth;
+    }
+}

@@ -1,0 +1,24 @@
+using GameCommonLibrary.MessagePackContent.Item;
+using GameCommonLibrary.MessagePackContent.World.WOP;
+using MessagePack;
+
+namespace GameCommonLibrary.MessagePackContent.World.WOI
+{
+    [MessagePackObject]
+    public struct WorldObjectInstantiateInfo
+    {
+        [Key(0)] public readonly ItemId ObjectId;
+        [Key(1)] public readonly WorldPosition ObjectPosition;
+        
+        /// <summary>
+        /// Only the parameter position must match key 0. The differing name oItemId does not affect
+        /// it.
+        /// </summary>
+        [SerializationConstructor]
+        public WorldObjectInstantiateInfo(ItemId oItemId, WorldPosition objectPosition)
+        {
+            ObjectId = oItemId;
+            ObjectPosition = objectPosition;
+        }
+    }
+}
