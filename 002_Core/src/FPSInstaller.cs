@@ -1,4 +1,3 @@
-using Core.ScriptableSettings;
 using FPS;
 using GameCommonLibrary.MessagePackContent.Item;
 using SessionActions;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core.Extensions;
 using Core.Database;
 using Core.GPS;
 using Core.Logging;

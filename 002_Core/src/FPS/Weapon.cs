@@ -1,5 +1,4 @@
 using Core.Inventory.Data;
-using Core.ItemData;
 using Core.Logging;
 using GameCommonLibrary.MessagePackContent.Item;
 using System;

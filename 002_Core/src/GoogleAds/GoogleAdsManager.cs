@@ -1,4 +1,3 @@
-using Core.Advertising;
 using Core.Logging;
 using GoogleMobileAds.Api;
 using UnityEngine;

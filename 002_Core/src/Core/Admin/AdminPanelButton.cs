@@ -1,4 +1,3 @@
-using UI.Windows.WindowManagement;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -4,8 +4,6 @@ using Core.Network;
 using Core.Network.EventHandlers;
 using Core.Player;
 using GameCommonLibrary.MessagePackContent.Item;
-using GameCommonLibrary.MessagePackContent.User.Player;
-using GameCommonLibrary.MessagePackContent.User.Store;
 using GameCommonLibrary.MessagePackContent.World.WOI;
 using UnityEngine;
 using UniRx;

@@ -19,7 +19,7 @@ namespace Core.Data
             private set => _initialized.Value = value;
         }
         
-        public IObservable<Unit> WhenInitialized()
+        public UniRx.IObservable<Unit> WhenInitialized()
         {
             // Emits once at the first true value; if the context is already initialized, it emits
             // at once on subscribe.

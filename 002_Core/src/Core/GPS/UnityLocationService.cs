@@ -125,7 +125,7 @@ namespace Core.GPS
         private void UpdateLocationFromInput()
         {
             var status = _locationService.status;
-            var state = _locationService.isEnabledByUser ? (LocationState)status : LocationState.Disabled;
+            var state = _locationService.isEnabledByUser ? (LocationState)status : LocationState.DisabledByUser;
 
             if (state != CurrentState.Value)
             {

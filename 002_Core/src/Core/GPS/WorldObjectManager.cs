@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Core.Logging;
-using Core.World;
+using World;
 using GameCommonLibrary.MessagePackContent.Item;
 using GameCommonLibrary.MessagePackContent.World.SOI;
 using GameCommonLibrary.MessagePackContent.World.WOI;

@@ -39,7 +39,7 @@ namespace Core.IAP
 					}
 				};
 
-				builder.AddProduct(product.ProductId, product.ProductType, ids);
+				builder.AddProduct(product.ProductId, (ProductType) product.ProductType, ids);
 			}
 			UnityPurchasing.Initialize(this, builder);
         }

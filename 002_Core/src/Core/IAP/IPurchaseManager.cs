@@ -11,6 +11,9 @@ namespace Core.IAP
 
         void Purchase(string productId);
 
+        /// <summary>
+        /// Call this before Purchase; Unity IAP can only buy products it was initialized with.
+        /// </summary>
         void InitializePurchasing(IAPProductInfo[] products);
     }
 }

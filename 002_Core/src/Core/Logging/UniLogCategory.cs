@@ -20,6 +20,19 @@ namespace Core.Logging
 		WorldObjectManager = 12,
 		Sound = 13,
 		Store = 14,
-		GoogleAds = 15
+		GoogleAds = 15,
+		Common = 16,
+		Database = 17,
+		GameManager = 18,
+		SceneLoader = 19,
+		// Other names of the categories above: one category, one value.
+		None = Unknown,
+		Player = User,
+		UI = Ui,
+		UserInterface = Ui,
+		SessionAgentManager = SessionManager,
+		SoundManager = Sound,
+		IAP = Store,
+		Advertisment = GoogleAds
 	}
 }

@@ -99,7 +99,7 @@ namespace Core.Network
                 if (_eventHandlers.TryGetValue(eventCode, out HashSet<IEventHandler> handlers))
                 {
                     //Получение байтовых данных из события
-                    var bytes = (byte[]) eventData.Parameters[ParameterCode.Data];
+                    var bytes = (byte[]) eventData.Parameters[(byte) ParameterCode.ServerData];
 
                     //Обработка события всеми обработчиками для этого события
                     foreach (IEventHandler eventHandler in handlers)
@@ -133,8 +133,8 @@ namespace Core.Network
             {
                 // Both parameters are required. A reply missing either one is logged and dropped,
                 // and its awaiter stays pending until the timeout fires.
-                var syncCode = (short) operationResponse[ParameterCode.Sync];
-                var data = (byte[]) operationResponse[ParameterCode.Data];
+                var syncCode = (short) operationResponse[(byte) ParameterCode.SyncCode];
+                var data = (byte[]) operationResponse[(byte) ParameterCode.ServerData];
 
                 try
                 {
@@ -242,7 +242,7 @@ namespace Core.Network
 
             // The boxed type here is short, and the reply is cast back to short when it is
             // matched.
-            _sendDictionary[ParameterCode.Sync] = _syncCode;
+            _sendDictionary[(byte) ParameterCode.SyncCode] = _syncCode;
             _sendDictionary[(byte) 10] = request.SerializeData();
 
             // The awaiter is registered before OpCustom, so a reply can never arrive for an

@@ -8,7 +8,7 @@ using Core.Network;
 using Core.Network.EventHandlers;
 using Core.Network.Messages;
 using Core.Utility;
-using Core.World;
+using World;
 using GameCommonLibrary.MessagePackContent.User.UserLocationName;
 using GameCommonLibrary.MessagePackContent.World.WOP;
 using UniRx;

@@ -1,6 +1,7 @@
 using System.Collections;
 using Core.Player;
 using Core.Ui.MainMenu;
+using Core.Ui.Popups;
 using UnityEngine;
 using Zenject;
 

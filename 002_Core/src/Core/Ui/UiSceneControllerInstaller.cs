@@ -17,6 +17,7 @@ namespace Core.Ui
         public override void InstallBindings()
         {
             _uiManager.RegisterUISceneController(_uiSceneController);
+            Container.Bind<IInitializable>().To<SceneManagement.ProjectSceneController>().AsSingle();
         }
     }
 }

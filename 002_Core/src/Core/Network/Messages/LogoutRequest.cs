@@ -8,7 +8,7 @@ namespace Core.Network.Messages
         /// <summary>
         /// Sends no payload; the callback gets the server's bool result.
         /// </summary>
-        public LogoutRequest(Action<bool> responseCallback) : base(responseCallback)
+        public LogoutRequest(Action<bool> responseCallback = null) : base(responseCallback)
         {
         }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Core.DataSources;
 using Core.Player;
 using DG.Tweening;
 using TMPro;

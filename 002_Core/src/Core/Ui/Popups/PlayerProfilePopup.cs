@@ -5,7 +5,6 @@ using Core.Logging;
 using Core.Network;
 using Core.Network.Messages;
 using Core.Player;
-using Core.Ui.Popups.Common;
 using GameCommonLibrary.MessagePackContent.User.Friends;
 using GameCommonLibrary.MessagePackContent.User.Party;
 using GameCommonLibrary.MessagePackContent.User.Search;
@@ -175,7 +174,7 @@ namespace Core.Ui.Popups
                     break;
             }
 
-            _friendButton.onClick.AddListener(action);
+            _friendButton.onClick.AddListener(action.Invoke);
             _friendButton.interactable = interactable;
             _addRemoveButtonText.text = text;
         }
@@ -264,7 +263,7 @@ namespace Core.Ui.Popups
                     break;
             }
 
-            _partyButton.onClick.AddListener(action);
+            _partyButton.onClick.AddListener(action.Invoke);
             // This sets enabled, not interactable as the friend button does, so the two buttons
             // are toggled differently.
             _partyButton.enabled = interactable;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Core.Data;
 using Core.Database;
-using Core.Ui.Enums;
 using GameCommonLibrary.MessagePackContent.Shop;
 using TMPro;
 using UnityEngine;
@@ -37,11 +36,11 @@ namespace Core.Ui.Popups
 			new Dictionary<PurchaseState, MessagePopupArgs>()
 			{
 				{
-					PurchaseState.Success,
+					PurchaseState.Purchased,
 					new MessagePopupArgs("Success", "You have successfully made a purchase", "OK")
 				},
 				{
-					PurchaseState.ReachLimit,
+					PurchaseState.LimitExceeded,
 					new MessagePopupArgs("Failure", "You have reached a limit in the number of items of this type",
 						"OK")
 				},
@@ -97,7 +96,7 @@ namespace Core.Ui.Popups
 				loadingPopup.ClosePopup();
 				var messagePopup = OpenPopup<InfoMessagePopup>();
 				messagePopup.Init(_onPurchasePopupArgs[purchaseInfo.PurchaseState]);
-				if (purchaseInfo.PurchaseState == PurchaseState.Success)
+				if (purchaseInfo.PurchaseState == PurchaseState.Purchased)
 				{
 					// Only a successful purchase closes this popup after the message is dismissed;
 					// failures leave it open for another try.

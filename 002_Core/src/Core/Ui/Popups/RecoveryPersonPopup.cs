@@ -1,4 +1,3 @@
-using Core.Ui.Popups.Common;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Core.Logging;
 using Core.Player;
-using Core.Ui.Popups.Common;
 using GameCommonLibrary.MessagePackContent.Item;
 using GameCommonLibrary.MessagePackContent.User.Recover;
 using TMPro;

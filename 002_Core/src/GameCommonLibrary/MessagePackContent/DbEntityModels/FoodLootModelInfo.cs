@@ -7,15 +7,19 @@ namespace GameCommonLibrary.MessagePackContent.DbEntityModels
     /// Immutable food-loot entry sent as a five-element array, indices matching the constructor
     /// parameter order.
     /// </summary>
-    [MessagePackObject(true)]
-    public class FoodLootModelInfo
+    [MessagePackObject]
+    public struct FoodLootModelInfo
     {
-        public ItemId ModelId { get; }
-        public string ModelName { get; }
-        public int ModelRarity { get; }
-        public int ModelFoodLootComponentCount { get; }
-        public uint ModelFoodLootComponentId { get; }
+        [Key(0)] public readonly ItemId ModelId;
+        [Key(1)] public readonly string ModelName;
+        [Key(2)] public readonly int ModelRarity;
+        [Key(3)] public readonly int ModelFoodLootComponentCount;
+        /// <summary>
+        /// Unsigned, to match ItemId.ConcreteId.
+        /// </summary>
+        [Key(4)] public readonly uint ModelFoodLootComponentId;
 
+        [SerializationConstructor]
         public FoodLootModelInfo(ItemId modelId,
                                  string modelName,
                                  int modelRarity,

@@ -7,20 +7,21 @@ namespace GameCommonLibrary.MessagePackContent.DbEntityModels
     /// Immutable food entry sent as a six-element array; the price travels as a double at index
     /// five.
     /// </summary>
-    [MessagePackObject(true)]
-    public class FoodModelInfo
+    [MessagePackObject]
+    public struct FoodModelInfo
     {
-        public ItemId ModelId { get; }
-        public string ModelName { get; }
-        public int ModelRarity { get; }
-        public int ModelPointsAmount { get; }
-        public int ModelExpirationTime { get; }
+        [Key(0)] public readonly ItemId ModelId;
+        [Key(1)] public readonly string ModelName;
+        [Key(2)] public readonly int ModelRarity;
+        [Key(3)] public readonly int ModelPointsAmount;
+        [Key(4)] public readonly int ModelExpirationTime;
         /// <summary>
         /// Price is a double here, so any consumer comparing prices should expect floating-point
         /// values rather than whole units.
         /// </summary>
-        public double ModelPrice { get; }
+        [Key(5)] public readonly double ModelPrice;
 
+        [SerializationConstructor]
         public FoodModelInfo(ItemId modelId,
                              string modelName,
                              int modelRarity,

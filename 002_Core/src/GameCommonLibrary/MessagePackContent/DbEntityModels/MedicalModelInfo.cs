@@ -7,15 +7,16 @@ namespace GameCommonLibrary.MessagePackContent.DbEntityModels
     /// Immutable medical entry sent as a five-element array; note price sits before rarity at index
     /// three, unlike food.
     /// </summary>
-    [MessagePackObject(true)]
-    public class MedicalModelInfo
+    [MessagePackObject]
+    public struct MedicalModelInfo
     {
-        public ItemId ModelId { get; }
-        public string ModelName { get; }
-        public int ModelHealthRecovery { get; }
-        public double ModelPrice { get; }
-        public int ModelRarity { get; }
+        [Key(0)] public readonly ItemId ModelId;
+        [Key(1)] public readonly string ModelName;
+        [Key(2)] public readonly int ModelHealthRecovery;
+        [Key(3)] public readonly double ModelPrice;
+        [Key(4)] public readonly int ModelRarity;
 
+        [SerializationConstructor]
         public MedicalModelInfo(ItemId modelId,
                                 string modelName,
                                 int modelHealthRecovery,

@@ -6,12 +6,13 @@ namespace GameCommonLibrary.MessagePackContent.DbEntityModels
     /// <summary>
     /// Smallest entry: only id and name, written as a two-element array.
     /// </summary>
-    [MessagePackObject(true)]
-    public class ShellModelInfo
+    [MessagePackObject]
+    public struct ShellModelInfo
     {
-        public ItemId ModelId { get; }
-        public string ModelName { get; }
+        [Key(0)] public readonly ItemId ModelId;
+        [Key(1)] public readonly string ModelName;
 
+        [SerializationConstructor]
         public ShellModelInfo(ItemId modelId, string modelName)
         {
             ModelId = modelId;

@@ -7,20 +7,21 @@ namespace GameCommonLibrary.MessagePackContent.DbEntityModels
     /// Immutable ammunition pack entry sent as a six-element array; the shell type id at index five
     /// is unsigned.
     /// </summary>
-    [MessagePackObject(true)]
-    public class ShellPackModelInfo
+    [MessagePackObject]
+    public struct ShellPackModelInfo
     {
-        public ItemId ModelId { get; }
-        public string ModelName { get; }
-        public int ModelRarity { get; }
-        public double ModelPrice { get; }
-        public int ModelShellCount { get; }
+        [Key(0)] public readonly ItemId ModelId;
+        [Key(1)] public readonly string ModelName;
+        [Key(2)] public readonly int ModelRarity;
+        [Key(3)] public readonly double ModelPrice;
+        [Key(4)] public readonly int ModelShellCount;
         /// <summary>
         /// Unsigned like the weapon's shell type id, so both are written with WriteUInt32 and can
         /// be matched directly.
         /// </summary>
-        public uint ModelShellTypeId { get; }
+        [Key(5)] public readonly uint ModelShellTypeId;
 
+        [SerializationConstructor]
         public ShellPackModelInfo(ItemId modelId,
                                   string modelName,
                                   int modelRarity,

@@ -7,28 +7,29 @@ namespace GameCommonLibrary.MessagePackContent.DbEntityModels
     /// Immutable weapon entry sent as a ten-element array; reload speed and price are doubles, the
     /// shell type id is unsigned, the rest are ints.
     /// </summary>
-    [MessagePackObject(true)]
-    public class WeaponModelInfo
+    [MessagePackObject]
+    public struct WeaponModelInfo
     {
-        public ItemId ModelId { get; }
-        public string ModelName { get; }
-        public int ModelDamage { get; }
-        public int ModelParticleCount { get; }
-        public int ModelShellCount { get; }
-        public int ModelRpm { get; }
-        public double ModelReloadSpeed { get; }
-        public int ModelRarity { get; }
-        public double ModelPrice { get; }
+        [Key(0)] public readonly ItemId ModelId;
+        [Key(1)] public readonly string ModelName;
+        [Key(2)] public readonly int ModelDamage;
+        [Key(3)] public readonly int ModelParticleCount;
+        [Key(4)] public readonly int ModelShellCount;
+        [Key(5)] public readonly int ModelRpm;
+        [Key(6)] public readonly double ModelReloadSpeed;
+        [Key(7)] public readonly int ModelRarity;
+        [Key(8)] public readonly double ModelPrice;
         /// <summary>
         /// Same unsigned type as ShellPackModelInfo.ModelShellTypeId, which lets a weapon be
         /// matched to its packs.
         /// </summary>
-        public uint ModelShellTypeId { get; }
+        [Key(9)] public readonly uint ModelShellTypeId;
 
         /// <summary>
         /// Constructor order defines wire positions zero to nine; the formatter relies on it for
         /// both writing and reading.
         /// </summary>
+        [SerializationConstructor]
         public WeaponModelInfo(ItemId modelId,
                                string modelName,
                                int modelDamage,

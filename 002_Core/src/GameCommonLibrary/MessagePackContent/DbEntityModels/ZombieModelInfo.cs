@@ -7,22 +7,23 @@ namespace GameCommonLibrary.MessagePackContent.DbEntityModels
     /// Immutable zombie entry; same layout as AnimalModelInfo minus the food loot id, giving a
     /// nine-element array.
     /// </summary>
-    [MessagePackObject(true)]
-    public class ZombieModelInfo
+    [MessagePackObject]
+    public struct ZombieModelInfo
     {
-        public ItemId ModelId { get; }
-        public string ModelName { get; }
-        public int ModelHealth { get; }
-        public int ModelSpeed { get; }
-        public int ModelMeleeDamage { get; }
-        public int ModelRangedDamage { get; }
-        public int ModelRarity { get; }
-        public int ModelAttackTypeId { get; }
-        public int ModelAbilityTypeId { get; }
+        [Key(0)] public readonly ItemId ModelId;
+        [Key(1)] public readonly string ModelName;
+        [Key(2)] public readonly int ModelHealth;
+        [Key(3)] public readonly int ModelSpeed;
+        [Key(4)] public readonly int ModelMeleeDamage;
+        [Key(5)] public readonly int ModelRangedDamage;
+        [Key(6)] public readonly int ModelRarity;
+        [Key(7)] public readonly int ModelAttackTypeId;
+        [Key(8)] public readonly int ModelAbilityTypeId;
 
         /// <summary>
         /// Positions zero to eight on the wire follow this parameter order exactly.
         /// </summary>
+        [SerializationConstructor]
         public ZombieModelInfo(ItemId modelId,
             string modelName,
             int modelHealth,

@@ -1,4 +1,3 @@
-using GameCommonLibrary.MessagePackContent.User.Animal;
 using MessagePack;
 namespace GameCommonLibrary.MessagePackContent.DbEntityModels.Code
 {
