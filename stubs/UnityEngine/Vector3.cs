@@ -24,6 +24,7 @@ namespace UnityEngine
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
+        public static Vector3 right => new Vector3(1f, 0f, 0f);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
@@ -42,6 +43,10 @@ namespace UnityEngine
             new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+
+        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
 
         /// <summary>Angle in degrees between two directions.</summary>
         public static float Angle(Vector3 from, Vector3 to)

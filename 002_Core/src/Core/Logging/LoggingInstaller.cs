@@ -11,6 +11,8 @@ namespace Core.Logging
             // NonLazy creates the logger at install time so UniLogger.DefaultLogger is set before
             // first use.
             Container.Bind<UniLogDebugger>().ToSelf().AsSingle().NonLazy();
+            // Collects the log from the start for the admin panel's console.
+            Container.Bind<DebugConsoleListener>().ToSelf().AsSingle().NonLazy();
         }
     }
 }

@@ -49,6 +49,7 @@ namespace Core.Player
             // Updates that arrive outside the world are dropped, and the position is sent once
             // entry happens in UserWorldEnter.
             _locationService.Location.Subscribe(Observer.Create<WorldPosition>(OnLocationUpdate));
+            _locationService.Compass.Subscribe(Observer.Create<float>(heading => _compass.Value = heading));
 
             _photonService.RegisterEventHandler(new PlayersLocationUpdateHandler(OnUserLocationNameUpdated));
         }

@@ -17,6 +17,7 @@ namespace Core.Ui.Notification
         private readonly UnityPool<NotificationMessage> _messagesPool;
 
         private NotificationMessage _messagePrefab;
+        private readonly DiContainer _diContainer;
         #endregion
 
         #region Constructor
@@ -24,6 +25,7 @@ namespace Core.Ui.Notification
         {
             _uiCanvas = uiCanvas.UiCanvas;
             _messagePrefab = uiSettings.NotificationMessage;
+            _diContainer = diContainer;
             // The pool grows through InstantiateMessage when it is empty. Its initial size is 1.
             _messagesPool = new UnityPool<NotificationMessage>(InstantiateMessage, 1);
         }
@@ -33,6 +35,8 @@ namespace Core.Ui.Notification
 
         private void BindNotificationHandlers()
         {
+            _diContainer.Bind<FriendStatusNotificationHandler>().AsSingle();
+            _diContainer.Resolve<FriendStatusNotificationHandler>();
         }
 
         private NotificationMessage InstantiateMessage()

@@ -34,12 +34,12 @@ namespace Core.Ui.Popups
         }
 
         /// <summary>
-        /// Only stores the data; nothing here calls UpdateUI, so icon and count are not refreshed
-        /// by Init.
+        /// Stores the data and shows its icon and count.
         /// </summary>
         public void Init(DroppedLootData lootData)
         {
             _lootData = lootData;
+            UpdateUI();
         }
 
         private void UpdateUI()

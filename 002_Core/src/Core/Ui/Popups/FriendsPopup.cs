@@ -104,6 +104,8 @@ namespace Core.Ui.Popups
 
                     friendItem.SetModel(filteredFriends[i]);
                 }
+                // The rows' location texts follow the names this asks for.
+                GetFriendLocations();
             }
             catch (Exception e)
             {

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+    /// <summary>
+    /// A person's display and input: prints the screen and turns typed commands into touches, text,
+    /// keys, GPS and compass readings, map taps and time passing.
+    /// </summary>
+    public sealed class Commands
+    {
+        public const string Help =
+            "commands: screen | click PATH | down PATH | up PATH | type PATH TEXT | key NAME | gps LAT LON | gps off | gps on |" +
+            " compass DEGREES | gyro X Y Z | markers | marker N | wait SECONDS | quit";
+
+        private int _framesToWait;
+
+        public bool Waiting => _framesToWait > 0;
+
+        /// <summary>Runs one frame of the game.</summary>
+        public void Frame()
+        {
+            PlayerLoop.RunFrame();
+            if (_framesToWait > 0)
+                _framesToWait--;
+        }
+
+        public void Execute(string line)
+        {
+            var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                return;
+            var rest = words.Length > 1 ? words[1].Trim() : "";
+            try
+            {
+                switch (words[0])
+                {
+                    case "screen": Console.Write(Screen()); break;
+                    case "click": Click(rest); break;
+                    case "down": Find<Selectable>(rest).OnPointerDown(new PointerEventData(EventSystem.current)); break;
+                    case "up": Find<Selectable>(rest).OnPointerUp(new PointerEventData(EventSystem.current)); break;
+                    case "type": Type(rest); break;
+                    case "key": Input.PressKey(rest); break;
+                    case "gps": Gps(rest); break;
+                    case "compass": Input.compass.SetHeading(Number(rest)); break;
+                    case "gyro":
+                        var angles = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
+                        Input.gyro.SetAttitude(Quaternion.Euler(angles[0], angles[1], angles[2]));
+                        break;
+                    case "markers": Console.Write(Markers()); break;
+                    case "marker": OnlineMaps.instance.markers[int.Parse(rest)].Click(); break;
+                    case "wait": _framesToWait = Math.Max(1, (int)Math.Ceiling(Number(rest) / PlayerLoop.FrameStep)); break;
+                    case "quit": Application.Quit(); break;
+                    default: Console.WriteLine(Help); break;
+                }
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("! " + e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Every active UI object with its path, its text and whether it is a button (a disabled
+        /// button is marked so).
+        /// </summary>
+        public string Screen()
+        {
+            var screen = new StringBuilder();
+            foreach (var (gameObject, path) in ActiveObjects())
+            {
+                var line = new StringBuilder();
+                var selectable = gameObject.GetComponent<Selectable>();
+                if (selectable is Button)
+                    line.Append(selectable.interactable ? " [button]" : " [button, disabled]");
+                else if (selectable is Toggle toggle)
+                    line.Append(toggle.isOn ? " [toggle, on]" : " [toggle, off]");
+                else if (selectable is Slider slider)
+                    line.Append(" [slider ").Append(slider.value.ToString(CultureInfo.InvariantCulture)).Append(']');
+                var input = gameObject.GetComponent<TMP_InputField>();
+                if (input != null)
+                    line.Append(" [input] \"").Append(input.text).Append('"');
+                else if (gameObject.GetComponent<TMP_Text>() is TMP_Text tmpText && !string.IsNullOrEmpty(tmpText.text))
+                    line.Append(" \"").Append(tmpText.text).Append('"');
+                else if (gameObject.GetComponent<Text>() is Text text && !string.IsNullOrEmpty(text.text))
+                    line.Append(" \"").Append(text.text).Append('"');
+                if (line.Length > 0)
+                    screen.Append(path).Append(line).AppendLine();
+            }
+            return screen.ToString();
+        }
+
+        private static string Markers()
+        {
+            var list = new StringBuilder();
+            var markers = OnlineMaps.instance.markers;
+            for (var i = 0; i < markers.Length; i++)
+                list.AppendLine($"{i}: {markers[i].texture.name} at {markers[i].position.y.ToString(CultureInfo.InvariantCulture)}, {markers[i].position.x.ToString(CultureInfo.InvariantCulture)}");
+            return list.ToString();
+        }
+
+        private void Click(string path)
+        {
+            var selectable = Find<Selectable>(path);
+            if (selectable is Toggle toggle)
+                toggle.isOn = true;
+            else if (selectable is Button button)
+                button.OnPointerClick(new PointerEventData(EventSystem.current));
+        }
+
+        private void Type(string pathAndText)
+        {
+            var words = pathAndText.Split(' ', 2);
+            var field = Find<TMP_InputField>(words[0]);
+            var text = words.Length > 1 ? words[1] : "";
+            field.text = text;
+            field.onEndEdit.Invoke(text);
+        }
+
+        private static void Gps(string arguments)
+        {
+            if (arguments == "off" || arguments == "on")
+            {
+                Input.location.SetDevice(arguments == "on");
+                return;
+            }
+            var numbers = arguments.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
+            Input.location.SetDevice(true);
+            Input.location.SetPosition(numbers[0], numbers[1]);
+        }
+
+        private static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
+
+        /// <summary>
+        /// The active object whose path is the given one or ends with it (whole names; "(Clone)"
+        /// may be left out).
+        /// </summary>
+        private static T Find<T>(string path) where T : Component
+        {
+            var wanted = Plain(path);
+            var found = ActiveObjects()
+                .Where(o => o.gameObject.GetComponent<T>() != null)
+                .Where(o => Plain(o.path) == wanted || Plain(o.path).EndsWith("/" + wanted))
+                .ToList();
+            if (found.Count == 0)
+                throw new ArgumentException($"no active {typeof(T).Name} at {path}");
+            if (found.Count > 1)
+                throw new ArgumentException($"{path} names {found.Count} objects: {string.Join(", ", found.Select(o => o.path))}");
+            return found[0].gameObject.GetComponent<T>();
+        }
+
+        private static string Plain(string path) => path.Replace("(Clone)", "");
+
+        private static IEnumerable<(GameObject gameObject, string path)> ActiveObjects()
+        {
+            var pending = new Stack<(GameObject, string)>();
+            foreach (var root in PlayerLoop.RootObjects.Reverse())
+                pending.Push((root, root.name));
+            while (pending.Count > 0)
+            {
+                var (gameObject, path) = pending.Pop();
+                if (!gameObject.activeInHierarchy)
+                    continue;
+                yield return (gameObject, path);
+                for (var i = gameObject.transform.childCount - 1; i >= 0; i--)
+                {
+                    var child = gameObject.transform.GetChild(i).gameObject;
+                    pending.Push((child, path + "/" + child.name));
+                }
+            }
+        }
+    }
+}

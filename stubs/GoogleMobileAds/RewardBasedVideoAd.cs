@@ -1,0 +1,80 @@
+// Stand-in for the Google Mobile Ads plug-in's external API (GoogleMobileAds.Api): MobileAds, AdRequest,
+// Reward, CustomNativeEventArgs and the rewarded video singleton. Shares the project-held types in
+// 002_Core/src/GoogleMobileAds (AdFailedToLoadEventArgs, IAdLoaderClient). A video loads at once when
+// requested and, when shown, opens, starts, rewards and closes at once.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        // Nothing to set up: the stand-in serves every ad unit.
+        public static void Initialize(string appId) { }
+    }
+
+    public class AdRequest
+    {
+        private AdRequest() { }
+
+        public class Builder
+        {
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class CustomNativeEventArgs : EventArgs { }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+
+        public double Amount { get; set; }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        private static readonly RewardBasedVideoAd _instance = new RewardBasedVideoAd();
+        private string _loadedAdUnitId;
+
+        private RewardBasedVideoAd() { }
+
+        public static RewardBasedVideoAd Instance => _instance;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdStarted;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public bool IsLoaded() => _loadedAdUnitId != null;
+
+        /// <summary>Loads at once (OnAdLoaded); fails (OnAdFailedToLoad) without a request or ad unit id.</summary>
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            if (request == null || string.IsNullOrEmpty(adUnitId))
+            {
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "Invalid request" });
+                return;
+            }
+
+            _loadedAdUnitId = adUnitId;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Plays the loaded video at once: opening, started, rewarded (one "reward"), closed. No video: nothing.</summary>
+        public void Show()
+        {
+            if (_loadedAdUnitId == null)
+            {
+                return;
+            }
+
+            _loadedAdUnitId = null;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            OnAdStarted?.Invoke(this, EventArgs.Empty);
+            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

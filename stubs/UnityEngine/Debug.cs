@@ -1,0 +1,53 @@
+// Stand-in for UnityEngine.Debug and LogType (Unity engine): each message is one stdout line prefixed
+// "[Log] ", "[Warning] ", "[Error] " or "[Exception] ", and is raised on Application.logMessageReceived.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4,
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Write(LogType.Log, message);
+        public static void Log(object message, Object context) => Write(LogType.Log, message);
+        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+        public static void LogWarning(object message) => Write(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+        public static void LogError(object message) => Write(LogType.Error, message);
+        public static void LogError(object message, Object context) => Write(LogType.Error, message);
+        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
+        public static void LogException(Exception exception) => LogException(exception, null);
+
+        public static void LogException(Exception exception, Object context)
+        {
+            var stackTrace = exception.StackTrace ?? "";
+            var where = stackTrace.Split('\n').FirstOrDefault()?.Trim();
+            var text = $"{exception.GetType().Name}: {exception.Message}";
+            Emit(LogType.Exception, string.IsNullOrEmpty(where) ? text : $"{text} ({where})", stackTrace);
+        }
+
+        private static void Write(LogType type, object message) => Emit(type, message?.ToString() ?? "Null", "");
+
+        private static void Emit(LogType type, string text, string stackTrace)
+        {
+            var prefix = type switch
+            {
+                LogType.Log => "[Log] ",
+                LogType.Warning => "[Warning] ",
+                LogType.Exception => "[Exception] ",
+                _ => "[Error] ",
+            };
+            Console.Out.WriteLine(prefix + text.Replace("\r\n", "\n").Replace("\n", " | "));
+            Application.RaiseLogMessage(text, stackTrace, type);
+        }
+    }
+}
