@@ -55,15 +55,15 @@ namespace Player
             SceneManager.RegisterScene(1, "Menu", () =>
             {
                 AddSceneController(Resources.Load<MainMenuUiSceneController>("Scenes/MainMenuUiSceneController"));
-                Object.Instantiate(Resources.Load<LoadingMapUiPanel>("Scenes/LoadingMapUiPanel"));
+                AddObjects("Scenes/LoadingMapUiPanel", "Scenes/MainMenuUserPanel", "Scenes/MainMenuOnlinePanel");
             });
             SceneManager.RegisterScene(2, "Game", () =>
             {
                 AddSceneController(Resources.Load<Core.Ui.Game.GameUiSceneController>("Scenes/GameUiSceneController"));
                 var fpsInstaller = new GameObject("FPSInstaller").AddComponent<FPSInstaller>();
                 Set(fpsInstaller, "_playerController", Resources.Load<PlayerController>("Scenes/PlayerController"));
-                Object.Instantiate(Resources.Load<ARCameraRender>("Scenes/ARCameraRender"));
-                Object.Instantiate(Resources.Load<CoefCorrectionUI>("Scenes/CoefCorrectionUI"));
+                AddObjects("Scenes/GameBottomPanel", "Scenes/CompanionHudPanel", "Scenes/WeaponDamageUiPanel",
+                    "Scenes/ARCameraRender", "Scenes/CoefCorrectionUI");
             });
             SceneManager.LoadSceneAsync(0);
         }
@@ -84,6 +84,13 @@ namespace Player
             new GameObject("SceneContext").AddComponent<SceneContext>();
             var installer = new GameObject("UiSceneControllerInstaller").AddComponent<UiSceneControllerInstaller>();
             Set(installer, "_uiSceneController", uiSceneController);
+        }
+
+        /// <summary>The scene's other objects, each from its prefab.</summary>
+        private static void AddObjects(params string[] prefabs)
+        {
+            foreach (var prefab in prefabs)
+                Object.Instantiate(Resources.Load<GameObject>(prefab));
         }
 
         private static T Get<T>(object target, string field) =>

@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop (Unity engine), stand-in only: one call runs one frame. See CONTRACTS.md.
+// Stand-in for Unity's player loop (Unity engine), stand-in only: one call runs one frame. See stubs/README.md.
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Resources (Unity engine): assets are JSON files named <path>.json in the
 // stand-in-only Resources.SearchPaths, turned into objects the way Unity fills serialized fields (see
-// CONTRACTS.md "Resources"). AssetReader also serves JsonUtility.
+// stubs/README.md "Resources"). AssetReader also serves JsonUtility.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -103,7 +103,9 @@ namespace UnityEngine
         /// resolve), then fills it.</summary>
         internal Object ReadAsset(JsonElement json, Type type, string name, Action<Object> created)
         {
-            type = Concrete(type, json);
+            var named = Concrete(typeof(Object), json);
+            if (type.IsAssignableFrom(named) || type == typeof(GameObject) && typeof(Component).IsAssignableFrom(named))
+                type = named;
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 if (type.IsAbstract)
@@ -321,6 +323,10 @@ namespace UnityEngine
                 Fill(c, json, go);
                 _building.Pop();
             }
+            // Further components on the same object: "$components": [{"$type": "...", fields...}].
+            if (json.ValueKind == JsonValueKind.Object && json.TryGetProperty("$components", out var others))
+                foreach (var other in others.EnumerateArray())
+                    PopulatePrefab(go, go.AddComponent(Concrete(typeof(Component), other)), other);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Zenject's ProjectContext and SceneContext (Zenject DI framework). Stand-in-only API (see
-// CONTRACTS.md): ProjectContext.Create(installers) builds the root container; a SceneContext component added
+// stubs/README.md): ProjectContext.Create(installers) builds the root container; a SceneContext component added
 // first by a scene's build makes the scene's child container in its Awake. Each runs only its own container's
 // IInitializable (at start), ITickable (Update) and IDisposable (OnDestroy).
 using System;

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement (Unity engine): Scene and SceneManager. Scenes are not files:
 // the player registers a build action per build index (RegisterScene, stand-in only); a load runs at the
-// end of the frame in which LoadSceneAsync was called (see CONTRACTS.md).
+// end of the frame in which LoadSceneAsync was called (see stubs/README.md).
 using System;
 using System.Collections.Generic;
 using System.Linq;
