@@ -140,17 +140,21 @@ namespace Player
 
         /// <summary>
         /// The active object whose path is the given one or ends with it (whole names; "(Clone)"
-        /// may be left out).
+        /// may be left out); "PATH#N" picks the N-th (from 1) of several in screen order.
         /// </summary>
         private static T Find<T>(string path) where T : Component
         {
-            var wanted = Plain(path);
+            var hash = path.LastIndexOf('#');
+            var nth = hash > 0 && int.TryParse(path.Substring(hash + 1), out var n) ? n : 0;
+            var wanted = Plain(nth > 0 ? path.Substring(0, hash) : path);
             var found = ActiveObjects()
                 .Where(o => o.gameObject.GetComponent<T>() != null)
                 .Where(o => Plain(o.path) == wanted || Plain(o.path).EndsWith("/" + wanted))
                 .ToList();
             if (found.Count == 0)
                 throw new ArgumentException($"no active {typeof(T).Name} at {path}");
+            if (nth > 0)
+                return nth <= found.Count ? found[nth - 1].gameObject.GetComponent<T>() : throw new ArgumentException($"{path}: only {found.Count} found");
             if (found.Count > 1)
                 throw new ArgumentException($"{path} names {found.Count} objects: {string.Join(", ", found.Select(o => o.path))}");
             return found[0].gameObject.GetComponent<T>();

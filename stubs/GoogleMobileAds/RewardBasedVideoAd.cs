@@ -1,8 +1,10 @@
 // Stand-in for the Google Mobile Ads plug-in's external API (GoogleMobileAds.Api): MobileAds, AdRequest,
 // Reward, CustomNativeEventArgs and the rewarded video singleton. Shares the project-held types in
-// 002_Core/src/GoogleMobileAds (AdFailedToLoadEventArgs, IAdLoaderClient). A video loads at once when
-// requested and, when shown, opens, starts, rewards and closes at once.
+// 002_Core/src/GoogleMobileAds (AdFailedToLoadEventArgs, IAdLoaderClient). A video loads on the frame after
+// it is requested (as the real plug-in answers later, never inside LoadAd) and, when shown, opens, starts,
+// rewards and closes at once.
 using System;
+using System.Collections;
 
 namespace GoogleMobileAds.Api
 {
@@ -49,7 +51,7 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() => _loadedAdUnitId != null;
 
-        /// <summary>Loads at once (OnAdLoaded); fails (OnAdFailedToLoad) without a request or ad unit id.</summary>
+        /// <summary>Loads on the next frame (OnAdLoaded); fails (OnAdFailedToLoad) without a request or ad unit id.</summary>
         public void LoadAd(AdRequest request, string adUnitId)
         {
             if (request == null || string.IsNullOrEmpty(adUnitId))
@@ -58,6 +60,12 @@ namespace GoogleMobileAds.Api
                 return;
             }
 
+            UniRx.MainThreadDispatcher.StartCoroutine(Load(adUnitId));
+        }
+
+        private IEnumerator Load(string adUnitId)
+        {
+            yield return null;
             _loadedAdUnitId = adUnitId;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }

@@ -420,12 +420,28 @@ namespace UnityEngine
                     foreach (var item in list)
                         newList.Add(MapElement(item, map));
                     return newList;
+                case var plain when IsSerializedPlainClass(plain.GetType()):
+                    // Unity serializes a [Serializable] plain object by value: the clone gets its own copy.
+                    if (map.TryGetValue(plain, out var done))
+                        return done;
+                    var copy = Activator.CreateInstance(plain.GetType(), true);
+                    map[plain] = copy;
+                    for (var t = plain.GetType(); t != typeof(object); t = t.BaseType)
+                        foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                            if (!field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false))
+                                field.SetValue(copy, MapValue(field.GetValue(plain), map));
+                    return copy;
                 default:
                     return value;
             }
         }
 
+        private static bool IsSerializedPlainClass(Type t) =>
+            t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)
+            && t.Namespace?.StartsWith("System") != true;
+
         private static object MapElement(object item, Dictionary<object, object> map) =>
-            item is Object obj && map.TryGetValue(obj, out var mapped) ? mapped : item;
+            item is Object obj ? (map.TryGetValue(obj, out var mapped) ? mapped : item)
+            : item != null && IsSerializedPlainClass(item.GetType()) ? MapValue(item, map) : item;
     }
 }
