@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using Core.Admin;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Zenject;
 
 namespace Player
 {
@@ -18,7 +20,7 @@ namespace Player
     {
         public const string Help =
             "commands: screen | click PATH | down PATH | up PATH | type PATH TEXT | key NAME | gps LAT LON | gps off | gps on |" +
-            " compass DEGREES | gyro X Y Z | markers | marker N | wait SECONDS | quit";
+            " compass DEGREES | gyro X Y Z | markers | marker N | admin | wait SECONDS | quit";
 
         private int _framesToWait;
 
@@ -56,6 +58,7 @@ namespace Player
                         break;
                     case "markers": Console.Write(Markers()); break;
                     case "marker": OnlineMaps.instance.markers[int.Parse(rest)].Click(); break;
+                    case "admin": OpenAdminPanel(); break;
                     case "wait": _framesToWait = Math.Max(1, (int)Math.Ceiling(Number(rest) / PlayerLoop.FrameStep)); break;
                     case "quit": Application.Quit(); break;
                     default: Console.WriteLine(Help); break;
@@ -112,7 +115,11 @@ namespace Player
             if (selectable is Toggle toggle)
                 toggle.isOn = true;
             else if (selectable is Button button)
-                button.OnPointerClick(new PointerEventData(EventSystem.current));
+            {
+                // As Unity's EventSystem does, a handler's exception is logged and the game goes on.
+                try { button.OnPointerClick(new PointerEventData(EventSystem.current)); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
         }
 
         private void Type(string pathAndText)
@@ -136,21 +143,36 @@ namespace Player
             Input.location.SetPosition(numbers[0], numbers[1]);
         }
 
+        /// <summary>
+        /// Opens the admin panel as AdminPanelButton.OpenAdminPanel does: the panel prefab instantiated, then
+        /// injected by the scene's container (the button itself destroys itself on start, so no build shows it).
+        /// </summary>
+        private static void OpenAdminPanel()
+        {
+            var panel = UnityEngine.Object.Instantiate(Resources.Load<AdminPanelUserInterface>("Scenes/AdminPanelUserInterface"));
+            var scene = UnityEngine.Object.FindObjectOfType<SceneContext>();
+            (scene != null ? scene.Container : ProjectContext.Instance.Container).InjectGameObject(panel.gameObject);
+        }
+
         private static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
         /// <summary>
         /// The active object whose path is the given one or ends with it (whole names; "(Clone)"
-        /// may be left out).
+        /// may be left out); "PATH#N" picks the N-th (from 1) of several in screen order.
         /// </summary>
         private static T Find<T>(string path) where T : Component
         {
-            var wanted = Plain(path);
+            var hash = path.LastIndexOf('#');
+            var nth = hash > 0 && int.TryParse(path.Substring(hash + 1), out var n) ? n : 0;
+            var wanted = Plain(nth > 0 ? path.Substring(0, hash) : path);
             var found = ActiveObjects()
                 .Where(o => o.gameObject.GetComponent<T>() != null)
                 .Where(o => Plain(o.path) == wanted || Plain(o.path).EndsWith("/" + wanted))
                 .ToList();
             if (found.Count == 0)
                 throw new ArgumentException($"no active {typeof(T).Name} at {path}");
+            if (nth > 0)
+                return nth <= found.Count ? found[nth - 1].gameObject.GetComponent<T>() : throw new ArgumentException($"{path}: only {found.Count} found");
             if (found.Count > 1)
                 throw new ArgumentException($"{path} names {found.Count} objects: {string.Join(", ", found.Select(o => o.path))}");
             return found[0].gameObject.GetComponent<T>();

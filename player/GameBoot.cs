@@ -63,7 +63,7 @@ namespace Player
                 var fpsInstaller = new GameObject("FPSInstaller").AddComponent<FPSInstaller>();
                 Set(fpsInstaller, "_playerController", Resources.Load<PlayerController>("Scenes/PlayerController"));
                 AddObjects("Scenes/GameBottomPanel", "Scenes/CompanionHudPanel", "Scenes/WeaponDamageUiPanel",
-                    "Scenes/ARCameraRender", "Scenes/CoefCorrectionUI");
+                    "Scenes/ARCameraRender", "Scenes/CoefCorrectionUI", "Scenes/MainCamera");
             });
             SceneManager.LoadSceneAsync(0);
         }
