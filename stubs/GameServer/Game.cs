@@ -79,7 +79,9 @@ namespace GameServer
             var bytes = data as byte[];
             try
             {
-                if (op != OperationCode.Login && s.Account == null)
+                // Leaving the world and logging out also end a connection that is not logged in (the
+                // reconnect flow sends both on a fresh connection).
+                if (op != OperationCode.Login && op != OperationCode.Logout && op != OperationCode.ClientWorldExit && s.Account == null)
                 {
                     if (ExpectsReply(op)) s.Fail("Not logged in");
                     return;
