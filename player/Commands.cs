@@ -110,7 +110,14 @@ namespace Player
         {
             var selectable = Find<Selectable>(path);
             if (selectable is Toggle toggle)
+            {
+                // Toggles on one parent are the scene's tab group: the others go off.
+                var parent = toggle.transform.parent;
+                for (var i = 0; parent != null && i < parent.childCount; i++)
+                    if (parent.GetChild(i).GetComponent<Toggle>() is Toggle other && other != toggle)
+                        other.isOn = false;
                 toggle.isOn = true;
+            }
             else if (selectable is Button button)
                 button.OnPointerClick(new PointerEventData(EventSystem.current));
         }
@@ -144,11 +151,16 @@ namespace Player
         /// </summary>
         private static T Find<T>(string path) where T : Component
         {
-            var wanted = Plain(path);
+            // "PATH#N": the N-th (from 1) of several objects at that path, in screen order (list rows).
+            var hash = path.LastIndexOf('#');
+            var nth = hash > 0 && int.TryParse(path.Substring(hash + 1), out var n) ? n : 0;
+            var wanted = Plain(nth > 0 ? path.Substring(0, hash) : path);
             var found = ActiveObjects()
                 .Where(o => o.gameObject.GetComponent<T>() != null)
                 .Where(o => Plain(o.path) == wanted || Plain(o.path).EndsWith("/" + wanted))
                 .ToList();
+            if (nth > 0)
+                found = found.Skip(nth - 1).Take(1).ToList();
             if (found.Count == 0)
                 throw new ArgumentException($"no active {typeof(T).Name} at {path}");
             if (found.Count > 1)

@@ -174,15 +174,18 @@ namespace Core.Ui.Map
 			if (partyMembers == null)
 				return;
 			
-			foreach (var membersKeyValue in partyMembers)
+			// Every player marker is re-textured, so players who left the party lose the party
+			// texture and pending members keep the user texture.
+			foreach (var markerKeyValue in _worldMapMarkers)
 			{
-				if (_worldMapMarkers.TryGetValue(membersKeyValue.Key, out WorldMapMarker marker) == false)
+				WorldMapMarker marker = markerKeyValue.Value;
+				if (marker.WorldObject.ItemId.ItemType != ItemType.User)
 					continue;
 
 				// A failure for one member is logged and does not stop the rest from updating.
 				try
 				{
-					var texture = GetMarkerTexture(membersKeyValue.Key);
+					var texture = GetMarkerTexture(markerKeyValue.Key, marker.WorldObject.ItemId);
 					UpdateMarkerTexture(marker.OnlineMapMarker, texture.Texture);																
 				}
 				catch (Exception e)

@@ -174,7 +174,8 @@ namespace Core.Ui.Popups
                     break;
             }
 
-            _friendButton.onClick.AddListener(action.Invoke);
+            if (action != null)
+                _friendButton.onClick.AddListener(action.Invoke);
             _friendButton.interactable = interactable;
             _addRemoveButtonText.text = text;
         }
@@ -225,8 +226,7 @@ namespace Core.Ui.Popups
                 return;
             }
 
-            // If the viewed player has no session id, or is not a member of the party, the button
-            // is not updated and keeps its previous state.
+            // A player with no session id, or who is not a member of the party, can be invited.
             if (_playerInfo.SessionId.HasValue)
             {
                 if (PartyContext.PartyMembers.Value.TryGetValue(_playerInfo.SessionId.Value, out var partyMember))
@@ -235,6 +235,7 @@ namespace Core.Ui.Popups
                     return;
                 }
             }
+            SetPartyButtonState(PartyMemberStatus.None);
         }
 
         private void SetPartyButtonState(PartyMemberStatus statusInfo)
@@ -263,7 +264,8 @@ namespace Core.Ui.Popups
                     break;
             }
 
-            _partyButton.onClick.AddListener(action.Invoke);
+            if (action != null)
+                _partyButton.onClick.AddListener(action.Invoke);
             // This sets enabled, not interactable as the friend button does, so the two buttons
             // are toggled differently.
             _partyButton.enabled = interactable;
