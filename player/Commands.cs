@@ -113,7 +113,14 @@ namespace Player
         {
             var selectable = Find<Selectable>(path);
             if (selectable is Toggle toggle)
+            {
+                // Toggles on one parent are the scene's tab group: the others go off.
+                var parent = toggle.transform.parent;
+                for (var i = 0; parent != null && i < parent.childCount; i++)
+                    if (parent.GetChild(i).GetComponent<Toggle>() is Toggle other && other != toggle)
+                        other.isOn = false;
                 toggle.isOn = true;
+            }
             else if (selectable is Button button)
             {
                 // As Unity's EventSystem does, a handler's exception is logged and the game goes on.
@@ -162,6 +169,7 @@ namespace Player
         /// </summary>
         private static T Find<T>(string path) where T : Component
         {
+            // "PATH#N": the N-th (from 1) of several objects at that path, in screen order (list rows).
             var hash = path.LastIndexOf('#');
             var nth = hash > 0 && int.TryParse(path.Substring(hash + 1), out var n) ? n : 0;
             var wanted = Plain(nth > 0 ? path.Substring(0, hash) : path);
