@@ -69,13 +69,15 @@ namespace Core.Ui.Map
 		private UiManager UiManager { get; set; }
 		private PlayerDataContext PlayerContext { get; set; }
 		private LocationDataContext LocationContext { get; set; }
+		private global::World.WorldDataContext WorldContext { get; set; }
 		#endregion
 		
 		#region Injections
 		
 		[Inject]
-		protected void Construct(LocationDataContext locationContext, WorldObjectManager worldManager, TextureDatabase textureProvider, UiManager uiManager, PlayerDataContext playerMapManager)
+		protected void Construct(LocationDataContext locationContext, WorldObjectManager worldManager, TextureDatabase textureProvider, UiManager uiManager, PlayerDataContext playerMapManager, global::World.WorldDataContext worldContext)
 		{
+			WorldContext = worldContext;
 			WorldManager = worldManager;
 			TextureDatabase = textureProvider;
 			UiManager = uiManager;
@@ -99,6 +101,9 @@ namespace Core.Ui.Map
 
 			PlayerContext.LoggedOut += ClearMap;
 			PlayerContext.OnFriendStatusChangedEvent += OnFriendStatusChanged;
+			// Leaving the world takes every marker off the map; entering rebuilds them, the
+			// player's own marker included.
+			WorldContext.WorldEnter += Redraw;
 			
 			// Must be set before the first OnEnable that runs after Start. The earlier OnEnable
 			// runs before Start and has to skip reloading, because the marker dictionary does not
@@ -130,6 +135,7 @@ namespace Core.Ui.Map
 			
 			PlayerContext.LoggedOut -= ClearMap;
 			PlayerContext.OnFriendStatusChangedEvent -= OnFriendStatusChanged;
+			WorldContext.WorldEnter -= Redraw;
 		}
 
 		private void OnEnable()
