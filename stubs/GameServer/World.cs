@@ -45,7 +45,8 @@ namespace GameServer
         {
             if (!s.InWorld) return;
             var a = s.Account;
-            if (s.Player == null)
+            var entering = s.Player == null;
+            if (entering)
             {
                 s.Player = new WorldObject { Id = a.Id, ItemId = Catalogue.User(a.Class), Health = a.Health, Weapon = a.Weapon, Player = a };
                 _objects[a.Id] = s.Player;
@@ -53,7 +54,8 @@ namespace GameServer
             s.Player.Position = position;
 
             var location = LocationName(position);
-            if (location != a.Location)
+            // Each stay in the world is told its name once (a client started anew knows none).
+            if (location != a.Location || entering)
             {
                 a.Location = location;
                 s.Push(EventCode.UpdateUserLocationName,
