@@ -76,6 +76,8 @@ namespace Tests
         public void Dispose()
         {
             GameBoot.Stop();
+            // Tests that run next in the process may register their own resolver.
+            typeof(CompositeResolver).GetField("isFreezed", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             if (_ownServer)
                 Server.Stop();
             if (_ownPrefs)
