@@ -22,14 +22,19 @@ namespace Player
             "commands: screen | click PATH | down PATH | up PATH | type PATH TEXT | key NAME | gps LAT LON | gps off | gps on |" +
             " compass DEGREES | gyro X Y Z | markers | marker N | admin | wait SECONDS | quit";
 
+        private readonly Queue<Action> _input = new Queue<Action>();
         private int _framesToWait;
 
-        public bool Waiting => _framesToWait > 0;
+        public bool Waiting => _framesToWait > 0 || _input.Count > 0;
 
-        /// <summary>Runs one frame of the game.</summary>
+        /// <summary>Runs one frame of the game; the typed touches and readings reach it in that frame.</summary>
         public void Frame()
         {
-            PlayerLoop.RunFrame();
+            PlayerLoop.RunFrame(() =>
+            {
+                while (_input.Count > 0)
+                    Run(_input.Dequeue());
+            });
             if (_framesToWait > 0)
                 _framesToWait--;
         }
@@ -40,29 +45,38 @@ namespace Player
             if (words.Length == 0)
                 return;
             var rest = words.Length > 1 ? words[1].Trim() : "";
-            try
+            switch (words[0])
             {
-                switch (words[0])
-                {
-                    case "screen": Console.Write(Screen()); break;
-                    case "click": Click(rest); break;
-                    case "down": Find<Selectable>(rest).OnPointerDown(new PointerEventData(EventSystem.current)); break;
-                    case "up": Find<Selectable>(rest).OnPointerUp(new PointerEventData(EventSystem.current)); break;
-                    case "type": Type(rest); break;
-                    case "key": Input.PressKey(rest); break;
-                    case "gps": Gps(rest); break;
-                    case "compass": Input.compass.SetHeading(Number(rest)); break;
-                    case "gyro":
+                case "screen": Console.Write(Screen()); break;
+                case "markers": Console.Write(Markers()); break;
+                case "wait": Run(() => _framesToWait = Math.Max(1, (int)Math.Ceiling(Number(rest) / PlayerLoop.FrameStep))); break;
+                case "quit": Application.Quit(); break;
+                case "click": _input.Enqueue(() => Click(rest)); break;
+                case "down": _input.Enqueue(() => Find<Selectable>(rest).OnPointerDown(new PointerEventData(EventSystem.current))); break;
+                case "up": _input.Enqueue(() => Find<Selectable>(rest).OnPointerUp(new PointerEventData(EventSystem.current))); break;
+                case "type": _input.Enqueue(() => Type(rest)); break;
+                case "key": _input.Enqueue(() => Input.PressKey(rest)); break;
+                case "gps": _input.Enqueue(() => Gps(rest)); break;
+                case "compass": _input.Enqueue(() => Input.compass.SetHeading(Number(rest))); break;
+                case "gyro":
+                    _input.Enqueue(() =>
+                    {
                         var angles = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
                         Input.gyro.SetAttitude(Quaternion.Euler(angles[0], angles[1], angles[2]));
-                        break;
-                    case "markers": Console.Write(Markers()); break;
-                    case "marker": OnlineMaps.instance.markers[int.Parse(rest)].Click(); break;
-                    case "admin": OpenAdminPanel(); break;
-                    case "wait": _framesToWait = Math.Max(1, (int)Math.Ceiling(Number(rest) / PlayerLoop.FrameStep)); break;
-                    case "quit": Application.Quit(); break;
-                    default: Console.WriteLine(Help); break;
-                }
+                    });
+                    break;
+                case "marker": _input.Enqueue(() => OnlineMaps.instance.markers[int.Parse(rest)].Click()); break;
+                case "admin": _input.Enqueue(OpenAdminPanel); break;
+                default: Console.WriteLine(Help); break;
+            }
+        }
+
+        /// <summary>A typing mistake (a wrong path or number) is told, not thrown.</summary>
+        private static void Run(Action command)
+        {
+            try
+            {
+                command();
             }
             catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
             {
@@ -82,7 +96,7 @@ namespace Player
                 var line = new StringBuilder();
                 var selectable = gameObject.GetComponent<Selectable>();
                 if (selectable is Button)
-                    line.Append(selectable.interactable ? " [button]" : " [button, disabled]");
+                    line.Append(selectable.interactable && selectable.enabled ? " [button]" : " [button, disabled]");
                 else if (selectable is Toggle toggle)
                     line.Append(toggle.isOn ? " [toggle, on]" : " [toggle, off]");
                 else if (selectable is Slider slider)

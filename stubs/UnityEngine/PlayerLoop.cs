@@ -11,12 +11,14 @@ namespace UnityEngine
         /// <summary>Every live root GameObject (all scenes and DontDestroyOnLoad), in creation order.</summary>
         public static IEnumerable<GameObject> RootObjects => Engine.RootObjects();
 
-        /// <summary>Time, Start, Update, coroutines, LateUpdate, WaitForEndOfFrame, deferred Destroy, scene load.</summary>
-        public static void RunFrame()
+        /// <summary>Time, Start, the player's input (where Unity's EventSystem reads it), Update, coroutines,
+        /// LateUpdate, WaitForEndOfFrame, deferred Destroy, scene load.</summary>
+        public static void RunFrame(System.Action input = null)
         {
             Time.Advance(FrameStep);
             Input.BeginFrame();
             Engine.RunStarts();
+            input?.Invoke();
             Engine.RunMessage("Update");
             Coroutines.RunScheduled();
             Engine.RunMessage("LateUpdate");
