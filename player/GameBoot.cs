@@ -61,7 +61,7 @@ namespace Player
             {
                 AddSceneController(Resources.Load<Core.Ui.Game.GameUiSceneController>("Scenes/GameUiSceneController"));
                 var fpsInstaller = new GameObject("FPSInstaller").AddComponent<FPSInstaller>();
-                Set(fpsInstaller, "_playerController", Resources.Load<PlayerController>("Scenes/PlayerController"));
+                Set(fpsInstaller, "_playerController", Object.Instantiate(Resources.Load<PlayerController>("Scenes/PlayerController")));
                 AddObjects("Scenes/GameBottomPanel", "Scenes/CompanionHudPanel", "Scenes/WeaponDamageUiPanel",
                     "Scenes/ARCameraRender", "Scenes/CoefCorrectionUI");
             });
