@@ -244,16 +244,19 @@ namespace FPS
                 }
             }
 
-            //Updata Dog gameObject
-            var playerPosition = _dogAgent.transform.position;
-            // The dog is shifted by the user's mercator movement since the previous update,
-            // scaled, and kept on the ground plane.
-            var dogPosition = new Vector3(mercX - _lastUserMerkator.x, 0, mercY - _lastUserMerkator.y) *
-                              _fpsSettings.DistanceCoefficient;
-            dogPosition += playerPosition;
-            dogPosition.y = 0;
-            _dogAgent.transform.localScale = _fpsSettings.ScaleVector;
-            _dogAgent.WaprPosition(dogPosition);
+            //Updata Dog gameObject (a battle without a dog has none to move)
+            if (_dogAgent != null)
+            {
+                var playerPosition = _dogAgent.transform.position;
+                // The dog is shifted by the user's mercator movement since the previous update,
+                // scaled, and kept on the ground plane.
+                var dogPosition = new Vector3(mercX - _lastUserMerkator.x, 0, mercY - _lastUserMerkator.y) *
+                                  _fpsSettings.DistanceCoefficient;
+                dogPosition += playerPosition;
+                dogPosition.y = 0;
+                _dogAgent.transform.localScale = _fpsSettings.ScaleVector;
+                _dogAgent.WaprPosition(dogPosition);
+            }
 
             // Stored last so the next call measures movement from this position.
             _lastUserMerkator = _locationContext.UserMercator;

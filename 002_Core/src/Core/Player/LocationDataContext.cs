@@ -72,8 +72,10 @@ namespace Core.Player
             // GeoToMercator takes longitude first and returns [x, y].
             var vercarotor = MapMathUtility.GeoToMercator(position.Longitude, position.Latitude);
 
-            _location.SetValueAndForceNotify(position);
+            // The mercator position is set before the notify, since subscribers (the FPS view
+            // range) read it.
             _userMercator = new Vector2(vercarotor[0], vercarotor[1]);
+            _location.SetValueAndForceNotify(position);
 
             // This sends the service's current location rather than the passed position, and Value
             // must be non-null here.
