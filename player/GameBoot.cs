@@ -63,7 +63,7 @@ namespace Player
                 var fpsInstaller = new GameObject("FPSInstaller").AddComponent<FPSInstaller>();
                 Set(fpsInstaller, "_playerController", Object.Instantiate(Resources.Load<PlayerController>("Scenes/PlayerController")));
                 AddObjects("Scenes/GameBottomPanel", "Scenes/CompanionHudPanel", "Scenes/WeaponDamageUiPanel",
-                    "Scenes/ARCameraRender", "Scenes/CoefCorrectionUI", "Scenes/MainCamera");
+                    "Scenes/ARCameraRender", "Scenes/CoefCorrectionUI");
             });
             SceneManager.LoadSceneAsync(0);
         }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using Core.Inventory;
 using FPS;
+using FPS.CoefficientDebug;
 using GameCommonLibrary.MessagePackContent.Item;
 using UnityEngine;
 using Xunit;
@@ -66,34 +67,37 @@ namespace Tests
         }
 
         [Fact]
-        public void ArCameraRenderPutsThePlayingDeviceCameraOnTheBackground()
+        public void InBattleTheDeviceCameraPlaysOnTheBackgroundAndTheCameraFollowsFpsSettingsAndTheSliders()
         {
             using var game = new TestGame();
-            Assert.True(game.ScreenShows("_titleWindow/_playButton [button]"));
-            var render = (ARCameraRender)GameScenePart("Scenes/ARCameraRender").GetComponent(typeof(ARCameraRender));
+            Assert.True(game.ScreenShows("_chooseButton"));
+            game.Do("type _userNameInputField Walker7");
+            game.Do("click _chooseButton");
+            Assert.True(game.ScreenShows("_chooseClassButton [button]"));
+            game.Do("click _chooseClassButton");
+            game.Do("wait 1");
+            game.Do("gps 52.5 13.4");
+            game.Do("click _playButton");
+            Assert.True(game.ScreenShows("_scanButton [button]"));
+            game.Do("click _scanButton");
+            Assert.True(game.ScreenShows("_fovSlider/_sliderValueLabel \"60\""));
             game.Do("wait 0.1");
-            var background = (MeshRenderer)typeof(ARCameraRender).GetField("_background", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(render);
-            var feed = Assert.IsType<WebCamTexture>(background.material.GetTexture("_EmissionMap"));
-            Assert.True(feed.isPlaying);
-        }
 
-        [Fact]
-        public void CameraTakesFieldOfViewAndHeightFromFpsSettingsEveryFrameAndTheSlidersShowTheirValues()
-        {
-            using var game = new TestGame();
-            Assert.True(game.ScreenShows("_titleWindow/_playButton [button]"));
+            // J47: the AR background shows the playing device camera.
+            var render = Object.FindObjectOfType<ARCameraRender>();
+            var background = (MeshRenderer)typeof(ARCameraRender).GetField("_background", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(render);
+            Assert.True(Assert.IsType<WebCamTexture>(background.material.GetTexture("_EmissionMap")).isPlaying);
+
+            // J48: the player's camera takes the field of view and height from FpsSettings every frame.
             var settings = game.Resolve<FpsSettings>();
-            var camera = GameScenePart("Scenes/MainCamera").GetComponent<Camera>();
-            GameScenePart("Scenes/CoefCorrectionUI");
-            game.Do("wait 0.1");
-            Assert.Equal(settings.PlayerHeigth, camera.transform.position.y);
+            var camera = Camera.main;
+            Assert.NotNull(camera.GetComponent<PlayerUpdater>());
             camera.fieldOfView = 30f;
             camera.transform.position = new Vector3(2f, 0f, 2f);
             game.Do("wait 0.1");
             Assert.Equal(settings.FieldOfView, camera.fieldOfView);
             Assert.Equal(Vector3.up * settings.PlayerHeigth, camera.transform.position);
 
-            Assert.Contains("_fovSlider/_sliderValueLabel \"60\"", game.Screen());
             game.Do("click _fovSlider/_plusButton");
             Assert.Contains("_fovSlider/_sliderValueLabel \"61\"", game.Screen());
             Assert.Equal(61f, CoefCorrectionUI.Instance.FOV);
@@ -115,17 +119,6 @@ namespace Tests
                 game.Do("key " + key);
                 Assert.True(game.RunUntil(() => chicken.IsPlaying(clip), 1f), clip);
             }
-        }
-
-        /// <summary>
-        /// One of the objects GameBoot places in the Game scene, from its prefab, injected as the
-        /// scene context injects it (without the rest of the battle).
-        /// </summary>
-        private static GameObject GameScenePart(string prefab)
-        {
-            var part = Object.Instantiate(Resources.Load<GameObject>(prefab));
-            ProjectContext.Instance.Container.InjectGameObject(part);
-            return part;
         }
     }
 }

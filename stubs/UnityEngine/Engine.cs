@@ -424,7 +424,7 @@ namespace UnityEngine
                     // Unity serializes a [Serializable] plain object by value: the clone gets its own copy.
                     if (map.TryGetValue(plain, out var done))
                         return done;
-                    var copy = Activator.CreateInstance(plain.GetType(), true);
+                    var copy = _memberwiseClone.Invoke(plain, null);
                     map[plain] = copy;
                     for (var t = plain.GetType(); t != typeof(object); t = t.BaseType)
                         foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -435,6 +435,9 @@ namespace UnityEngine
                     return value;
             }
         }
+
+        private static readonly MethodInfo _memberwiseClone =
+            typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         private static bool IsSerializedPlainClass(Type t) =>
             t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)

@@ -122,9 +122,12 @@ namespace UnityEngine
     /// <summary>Upright (along y) capsule.</summary>
     public class CapsuleCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
+        [SerializeField] private Vector3 _center;
+        [SerializeField] private float _radius = 0.5f;
+        [SerializeField] private float _height = 2f;
+        public Vector3 center { get => _center; set => _center = value; }
+        public float radius { get => _radius; set => _radius = value; }
+        public float height { get => _height; set => _height = value; }
         internal override Vector3 LocalCenter => center;
         internal override Vector3 LocalHalfSize => new Vector3(radius, Math.Max(height / 2f, radius), radius);
     }

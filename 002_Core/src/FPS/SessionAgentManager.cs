@@ -244,7 +244,7 @@ namespace FPS
                 }
             }
 
-            //Updata Dog gameObject (a battle without a dog has none to move)
+            //Updata Dog gameObject
             if (_dogAgent != null)
             {
                 var playerPosition = _dogAgent.transform.position;
