@@ -21,7 +21,7 @@ namespace Tests
     public class StoreJobsTests
     {
         private const string Cell = "_itemsContainer/InventoryCellItem/_cellButton#";
-        private static readonly ItemId Pistol = new ItemId(ItemType.Weapon, 0);
+        private static readonly ItemId Pistol = new ItemId(ItemType.Weapon, 2);
         private static readonly ItemId Rifle = new ItemId(ItemType.Weapon, 1);
         private static readonly ItemId Dog = new ItemId(ItemType.Dog, 0);
 

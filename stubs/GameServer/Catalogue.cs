@@ -29,7 +29,7 @@ namespace GameServer
 
     internal static class Catalogue
     {
-        public static readonly ItemId Pistol = new ItemId(ItemType.Weapon, 0);
+        public static readonly ItemId Pistol = new ItemId(ItemType.Weapon, 2);
         public static readonly ItemId Rifle = new ItemId(ItemType.Weapon, 1);
         public static readonly ItemId PistolAmmo = new ItemId(ItemType.Ammo, 0);
         public static readonly ItemId RifleAmmo = new ItemId(ItemType.Ammo, 1);
