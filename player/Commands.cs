@@ -1,3 +1,4 @@
+// The player (the start): a person's display and input, as typed commands.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// The player (the start): does the Unity player's part, the boot and the scenes' contents (no scene files).
 using System;
 using System.IO;
 using System.Reflection;

@@ -1,3 +1,4 @@
+// The player (the start): stands in for the Unity player program; runs the frames and reads the commands.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;

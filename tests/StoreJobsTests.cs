@@ -214,8 +214,6 @@ namespace Tests
         [Fact]
         public void J36_AnUnpaidInAppPurchaseCreditsNothingAndAPaidOneCreditsTheGold()
         {
-            // The store controller is kept in a static field: every boot here is a new start.
-            typeof(IAPManager).GetField("_storeController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             var log = new List<string>();
             Application.LogCallback collect = (message, stack, type) => log.Add(message);
             Application.logMessageReceived += collect;

@@ -33,6 +33,8 @@ namespace Tests
             // PhotonService.Initialize registers MessagePack's default resolver, which the library
             // allows once a process; every boot here is a new start of the game.
             typeof(CompositeResolver).GetField("isFreezed", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+            // So does the billing controller IAPManager keeps in a static field.
+            typeof(Core.IAP.IAPManager).GetField("_storeController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             GameBoot.Start(PrefsFile, (ushort)Server.Port);
         }
 
