@@ -70,12 +70,7 @@ namespace Tests
         public void InBattleTheDeviceCameraPlaysOnTheBackgroundAndTheCameraFollowsFpsSettingsAndTheSliders()
         {
             using var game = new TestGame();
-            Assert.True(game.ScreenShows("_chooseButton"));
-            game.Do("type _userNameInputField Walker7");
-            game.Do("click _chooseButton");
-            Assert.True(game.ScreenShows("_chooseClassButton [button]"));
-            game.Do("click _chooseClassButton");
-            game.Do("wait 1");
+            game.ChooseNameAndClass("Walker7");
             game.Do("gps 52.5 13.4");
             game.Do("click _playButton");
             Assert.True(game.ScreenShows("_scanButton [button]"));

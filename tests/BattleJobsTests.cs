@@ -38,13 +38,7 @@ namespace Tests
         {
             _collect = (message, stack, type) => _log.Add(message);
             Application.logMessageReceived += _collect;
-            Assert.True(_game.ScreenShows("_chooseButton"));
-            _game.Do("type _userNameInputField Walker7");
-            _game.Do("click _chooseButton");
-            Assert.True(_game.ScreenShows("_chooseClassButton [button]"));
-            _game.Do("wait 0.5");
-            _game.Do("click _chooseClassButton");
-            _game.Do("wait 1");
+            _game.ChooseNameAndClass("Walker7");
             _game.Do("gps 52.5 13.4");
             _game.Do("click _playButton");
             Assert.True(_game.ScreenShows("_scanButton [button]"));

@@ -76,12 +76,7 @@ namespace Tests
         private static TestGame Enter(string name = "Alice7")
         {
             var game = new TestGame();
-            Assert.True(game.ScreenShows("_chooseButton"));
-            game.Do("wait 0.2");
-            game.Do("type _userNameInputField " + name);
-            Tap(game, "_chooseButton");
-            Assert.True(game.ScreenShows("_chooseClassButton [button]"));
-            Tap(game, "_chooseClassButton");
+            game.ChooseNameAndClass(name);
             Tap(game, "_playButton");
             game.Do("gps 55.75 37.61");
             Assert.True(game.ScreenShows("_playWindow/_socialButton [button]"));

@@ -68,6 +68,17 @@ namespace Tests
 
         public bool ScreenShows(string text, float seconds = 10f) => RunUntil(() => Screen().Contains(text), seconds);
 
+        /// <summary>A first start as a person goes through it: a user name, then the first class.</summary>
+        public void ChooseNameAndClass(string name)
+        {
+            Assert.True(ScreenShows("_chooseButton"));
+            Do("type _userNameInputField " + name);
+            Do("click _chooseButton");
+            Assert.True(ScreenShows("_chooseClassButton [button]"));
+            Do("click _chooseClassButton");
+            Assert.True(RunUntil(() => !Screen().Contains("ChooseCharacterPopup")));
+        }
+
         private void Frame()
         {
             Player.Frame();
