@@ -75,7 +75,7 @@ namespace UnityEngine
         public float length => _length;
     }
 
-    /// <summary>Plays for the clip's length (always, when looping) from Play; PlayOneShot only records the clip.</summary>
+    /// <summary>Plays for the clip's length (always, when looping) from Play; a one-shot plays over it unheard.</summary>
     public class AudioSource : Behaviour
     {
         private bool _playing;
@@ -87,7 +87,6 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        public AudioClip lastOneShot { get; private set; }
 
         public bool isPlaying =>
             _playing && (loop || Time.timeAsDouble < _startTime + (clip == null ? 0f : clip.length));
@@ -101,7 +100,7 @@ namespace UnityEngine
             _startTime = Time.timeAsDouble + delay / 44100.0;
         }
 
-        public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
+        public void PlayOneShot(AudioClip clip) { }
         public void Stop() => _playing = false;
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutines (Unity engine): Coroutine, YieldInstruction, WaitForSeconds,
-// WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation, and the scheduler the PlayerLoop runs.
+// WaitForEndOfFrame, AsyncOperation, and the scheduler the PlayerLoop runs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,18 +25,6 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Yielded as a nested IEnumerator: waits while keepWaiting is true.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-
-        public void Reset()
-        {
-        }
-    }
 
     public class AsyncOperation : YieldInstruction
     {

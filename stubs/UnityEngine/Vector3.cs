@@ -46,8 +46,6 @@ namespace UnityEngine
 
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
-
         /// <summary>Angle in degrees between two directions.</summary>
         public static float Angle(Vector3 from, Vector3 to)
         {
