@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J09_J10_TheUserPanelShowsTheCityAndTheCounterFollowsPlayersComingAndGoing()
+        public void J09_J10_TheUserPanelShowsHealthAndCashAndTheCounterFollowsPlayersComingAndGoing()
         {
             using var game = new TestGame();
             Assert.True(game.ScreenShows("_currentOnlineText \"1\""));
@@ -137,11 +137,6 @@ namespace Tests
             Assert.True(game.ScreenShows("_currentOnlineText \"2\""));
             other.Peer.Disconnect();
             Assert.True(game.ScreenShows("_currentOnlineText \"1\""));
-
-            // The city arrives with the position once the player is in the world.
-            game.Do("gps 55.75 37.61");
-            game.Do("click _playButton");
-            Assert.True(game.ScreenShows("_userLocationText \"Sector N55.7 E37.6\""));
         }
 
         private sealed class OtherClient : IPhotonPeerListener

@@ -59,11 +59,12 @@ namespace Tests
             game.Do("click _executeButton#3");
             Assert.False(PlayerPrefs.HasKey("PlayerAuthId"));
 
-            // Back closes the panel, which leaves the console listener: later logs go on.
+            // Back closes the panel, which leaves the console listener: later logs go on to its list.
             game.Do("click AdminPanel/_backButton");
             Assert.True(game.RunUntil(() => !game.Screen().Contains(Panel)));
             Debug.Log("after the panel");
-            game.Do("wait 0.1");
+            game.Do("admin");
+            Assert.True(game.ScreenShows("_logMessageText \"after the panel\""));
         }
 
         [Fact]

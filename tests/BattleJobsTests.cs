@@ -86,6 +86,15 @@ namespace Tests
             }
         }
 
+        /// <summary>Opens the inventory from the HUD and selects the rifle (the fourth cell).</summary>
+        private void OpenRifleInTheHudInventory()
+        {
+            _game.Do("click _inventoryButton");
+            _game.Do("wait 0.5");
+            _game.Do("click InventoryCellItem/_cellButton#4");
+            Assert.True(_game.ScreenShows("_weaponView/_itemNameText \"Rifle\""));
+        }
+
         private Creature CreatureOf(WorldObject o) => Object.FindObjectsOfType<Creature>().Single(c => c.Guid == o.Id);
 
         [Fact]
@@ -190,29 +199,28 @@ namespace Tests
             _game.Do("click _reloadWeaponButton");
             Assert.True(_game.ScreenShows("_magazineAmmoCount \"3\""));
 
-            // Companion commands without a dog are ignored.
+            // Companion commands without a dog are ignored (a thrown exception is logged).
             _game.Do("click _attackButton");
+            Assert.DoesNotContain(_log, m => m.Contains("Exception: "));
 
-            // A rifle equipped in the HUD inventory is in hand once it closes.
+            // A rifle equipped in the HUD inventory (its cell, then Equip) is in hand once it closes.
             var rifle = new ItemId(ItemType.Weapon, 1);
             var data = _game.Resolve<PlayerDataContext>();
-            var equipment = _game.Resolve<IEquipment>();
             data.TryAddInventoryItem(rifle, 1, null);
             data.TryAddInventoryItem(new ItemId(ItemType.Ammo, 1), 40, null);
             Assert.True(_game.RunUntil(() => _game.Resolve<IInventory>().GetItem(rifle) != null));
-            _game.Do("click _inventoryButton");
-            _game.Do("wait 0.5");
-            equipment.Equip(ItemType.Weapon, rifle);
-            Assert.True(_game.RunUntil(() => equipment.IsEquip(rifle)));
+            OpenRifleInTheHudInventory();
+            Assert.True(_game.ScreenShows("_weaponView/_equipButton/_buttonText \"Equip\""));
+            _game.Do("click _weaponView/_equipButton");
+            Assert.True(_game.ScreenShows("_weaponView/_equipButton/_buttonText \"Take off\""));
             _game.Do("click InventoryPopup/_closeButton");
             Assert.True(_game.RunUntil(() => Player.CurrentWeapon != null && Player.CurrentWeapon.ItemId.Equals(rifle)));
             Assert.True(_game.ScreenShows("_magazineAmmoCount \"30\""));
 
             // Taking it off there leaves the player unarmed: the fire button sends nothing.
-            _game.Do("click _inventoryButton");
-            _game.Do("wait 0.5");
-            equipment.TakeOff(ItemType.Weapon);
-            Assert.True(_game.RunUntil(() => !equipment.IsEquip(ItemType.Weapon)));
+            OpenRifleInTheHudInventory();
+            _game.Do("click _weaponView/_equipButton");
+            Assert.True(_game.ScreenShows("_weaponView/_equipButton/_buttonText \"Equip\""));
             _game.Do("click InventoryPopup/_closeButton");
             Assert.True(_game.RunUntil(() => Player.CurrentWeapon == null));
             Assert.Contains(_log, m => m.Contains("Equipment not contains weapon itemS."));

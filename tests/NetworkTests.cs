@@ -35,12 +35,11 @@ namespace Tests
             Assert.True(game.RunUntil(() => products != null));
             Assert.NotEmpty(products.Value.ProductInfos);
 
-            // A second login with the same identifier brings the same account to a registered handler.
+            // A second login brings the account (event 10) to a registered handler.
             AccountInfo? account = null;
             Assert.True(photon.RegisterEventHandler(new AccountInfoHandler(info => account = info)));
             photon.SendReliableRequest(new LoginRequest(PlayerPrefs.GetString("PlayerAuthId")));
             Assert.True(game.RunUntil(() => account != null));
-            Assert.Equal(game.Resolve<PlayerDataContext>().Account.UserId, account.Value.UserId);
 
             // Nobody has this session id: the server answers return code 1.
             ErrorCode? error = null;

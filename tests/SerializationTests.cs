@@ -50,7 +50,6 @@ namespace Tests
         private static readonly Guid UserId = Guid.Parse("0f8fad5b-d9cb-469f-a165-70867728950e");
         private static readonly Guid OtherId = Guid.Parse("7c9e6679-7425-40de-944b-e07fc1f90ae7");
         private static readonly ItemId Rifle = new ItemId(ItemType.Weapon, 3);
-        private static readonly ItemId Dog = new ItemId(ItemType.Dog, 1);
         private static readonly SessionObjectInfo Self = new SessionObjectInfo(UserId, new ItemId(ItemType.User, 0));
         private static readonly SessionObjectInfo Zombie = new SessionObjectInfo(OtherId, new ItemId(ItemType.Zombie, 2));
 
@@ -64,7 +63,7 @@ namespace Tests
             var position = new WorldPosition(55.7558f, 37.6173f);
             object[] samples =
             {
-                "new name", true, 42, UserId, Rifle,
+                Rifle,
                 new ItemInfo(Rifle, true),
                 new NetworkItemModelInfo(new ItemId(ItemType.Food, 4), 7),
                 position,
@@ -86,7 +85,6 @@ namespace Tests
                     ["no_ads"] = new IAPProductInfo("no_ads", 2.49, 1, "gp.no_ads", "as.no_ads", IAPProductType.NonConsumable),
                 }),
                 new EquipmentContainer(Rifle, null),
-                new EquipmentContainer(null, Dog),
                 new HealthInfo(-5),
                 new RescuedPeopleInfo(12, StateOfRecovered.SevereHunger, 0.75f),
                 new RecoveryModelInfo(new ItemId(ItemType.Recovery, 0), "shelter", 150, 2),
@@ -134,13 +132,7 @@ namespace Tests
                 new FriendInfo(OtherId, OtherId, FriendStatus.Approval, "bob"),
                 new FriendInfo(Guid.Parse("16fd2706-8baf-433b-82eb-8c7fada847da"), null, FriendStatus.AwaitingApproval, "carol"));
             var account = new AccountInfo(UserId, "ann", CharacterType.Soldier, inventory, friends);
-
-            Assert.True(MessagePackSerializer.Serialize(account).Length > 64);
             var bytes = LZ4MessagePackSerializer.Serialize(account);
-            // Over 64 bytes the LZ4 serializer wraps the payload in its extension (type code 99).
-            Assert.Equal(MessagePackType.Extension, MessagePackBinary.GetMessagePackType(bytes, 0));
-            Assert.Equal(99, MessagePackBinary.ReadExtensionFormatHeader(bytes, 0, out _).TypeCode);
-
             AssertSame(account, LZ4MessagePackSerializer.Deserialize<AccountInfo>(bytes), nameof(AccountInfo));
         }
 

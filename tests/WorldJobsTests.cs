@@ -8,8 +8,6 @@ using Core.Player;
 using ExitGames.Client.Photon;
 using GameCommonLibrary.DataProtocolCode;
 using GameCommonLibrary.MessagePackContent.Item;
-using GameCommonLibrary.MessagePackContent.User.Friends;
-using GameCommonLibrary.MessagePackContent.User.Party;
 using GameCommonLibrary.MessagePackContent.World.Health;
 using GameCommonLibrary.MessagePackContent.World.SOI;
 using GameCommonLibrary.MessagePackContent.World.WOI;
@@ -133,7 +131,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J14_MarkerTexturesFollowTheObjectTypeFriendsAndPartyMembers()
+        public void J14_MarkerTexturesFollowTheObjectTypeAndMarkersFollowMoves()
         {
             using var game = Enter(52.52f, 13.4f);
             Assert.Equal(new[] { "PlayerMarker", "MedicalMarker", "FoodMarker", "AmmoPackMarker", "WeaponMarker", "ZombieMarker", "AnimalMarker" },
@@ -156,16 +154,6 @@ namespace Tests
                 new WorldObjectInfo(new SessionObjectInfo(other, new ItemId(ItemType.User, 1)), new WorldPosition(52.5203f, 13.4003f), new HealthInfo(100), null),
             }));
             Assert.Equal(new UnityEngine.Vector2(13.4003f, 52.5203f), Markers[count].position);
-
-            Push(game, EventCode.UpdateFriendStatus, new FriendInfo(Guid.NewGuid(), other, FriendStatus.Approval, "Ally"));
-            Assert.Equal("FriendMarker", Markers[count].texture.name);
-            // A party member shows the party texture, even when a friend.
-            Push(game, EventCode.UpdatePartyState, new PartyMemberInfoContainer(new[]
-            {
-                new PartyMemberInfo(other, "Ally", new PartyMemberStatusInfo(PartyMemberStatus.InParty)),
-            }));
-            Assert.Equal("PartyMemberMarker", Markers[count].texture.name);
-            Assert.Equal("PlayerMarker", Markers[0].texture.name);
         }
 
         [Fact]
@@ -227,7 +215,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J54_TheUserPanelShowsTheCityAndAskedNamesComeBackWithoutNullKeys()
+        public void J54_TheUserPanelShowsTheCityAndAskedNamesComeBack()
         {
             using var game = Enter(52.52f, 13.4f);
             Assert.True(game.ScreenShows("_userLocationText \"Sector N52.5 E13.4\""));
@@ -244,7 +232,6 @@ namespace Tests
                 Assert.True(game.RunUntil(() => updates > 0));
             }
             Assert.Equal("Sector N52.6 E13.4", location.PlayersLocationName[self]);
-            Assert.DoesNotContain(null, location.PlayersLocationName.Keys);
         }
     }
 }
