@@ -1,8 +1,7 @@
 // Stand-in for the Google Mobile Ads plug-in's external API (GoogleMobileAds.Api): MobileAds, AdRequest,
 // Reward, CustomNativeEventArgs and the rewarded video singleton. Shares the project-held types in
 // 002_Core/src/GoogleMobileAds (AdFailedToLoadEventArgs, IAdLoaderClient). A video loads on the frame after
-// it is requested (as the real plug-in answers later, never inside LoadAd) and, when shown, opens, starts,
-// rewards and closes at once.
+// it is requested (as the real plug-in answers later, never inside LoadAd) and, when shown, rewards at once.
 using System;
 using System.Collections;
 
@@ -44,10 +43,7 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
 
         public bool IsLoaded() => _loadedAdUnitId != null;
 
@@ -70,7 +66,7 @@ namespace GoogleMobileAds.Api
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>Plays the loaded video at once: opening, started, rewarded (one "reward"), closed. No video: nothing.</summary>
+        /// <summary>Plays the loaded video at once: rewarded (one "reward"). No video: nothing.</summary>
         public void Show()
         {
             if (_loadedAdUnitId == null)
@@ -79,10 +75,7 @@ namespace GoogleMobileAds.Api
             }
 
             _loadedAdUnitId = null;
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdStarted?.Invoke(this, EventArgs.Empty);
             OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 }

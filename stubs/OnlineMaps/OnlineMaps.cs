@@ -1,5 +1,5 @@
 // Stand-in for the Online Maps asset (global namespace): the map keeps its centre (x = longitude,
-// y = latitude), zoom and markers in memory and draws nothing. Stand-in only: OnlineMaps.markers lists the
+// y = latitude) and markers in memory and draws nothing. Stand-in only: OnlineMaps.markers lists the
 // markers for the player, OnlineMapsMarkerBase.Click() raises a marker's OnClick as a tap would.
 using System;
 using System.Collections.Generic;
@@ -8,7 +8,6 @@ using UnityEngine;
 public class OnlineMaps : MonoBehaviour
 {
     [SerializeField] private Vector2 _position;
-    [SerializeField] private int _zoom = 15;
     private readonly List<OnlineMapsMarker> _markers = new List<OnlineMapsMarker>();
 
     /// <summary>The last map that was enabled.</summary>
@@ -18,12 +17,6 @@ public class OnlineMaps : MonoBehaviour
     {
         get => _position;
         set => _position = value;
-    }
-
-    public int zoom
-    {
-        get => _zoom;
-        set => _zoom = value;
     }
 
     /// <summary>Stand-in only: the markers on the map, in the order they were added.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for TMPro.TMP_InputField and TMP_Dropdown (TextMesh Pro): the edited text / chosen option and
 // their events. The player types by setting `text` (raises onValueChanged) and ends the edit by invoking
-// onEndEdit (and onSubmit) with the text.
+// onEndEdit with the text.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,7 +20,6 @@ namespace TMPro
         [SerializeField] private string _text = String.Empty;
         [SerializeField] private OnChangeEvent _onValueChanged = new OnChangeEvent();
         [SerializeField] private SubmitEvent _onEndEdit = new SubmitEvent();
-        [SerializeField] private SubmitEvent _onSubmit = new SubmitEvent();
 
         /// <summary>A change raises onValueChanged with the new text.</summary>
         public string text
@@ -49,12 +48,6 @@ namespace TMPro
         {
             get => _onEndEdit;
             set => _onEndEdit = value;
-        }
-
-        public SubmitEvent onSubmit
-        {
-            get => _onSubmit;
-            set => _onSubmit = value;
         }
     }
 

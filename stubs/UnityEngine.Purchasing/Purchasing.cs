@@ -113,25 +113,22 @@ namespace UnityEngine.Purchasing
         {
             var storeId = storeIDs?.IdFor(StandardPurchasingModule.StoreName);
             products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, string.IsNullOrEmpty(storeId) ? id : storeId, type));
+            products.Add(new ProductDefinition(id, string.IsNullOrEmpty(storeId) ? id : storeId));
             return this;
         }
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        public ProductDefinition(string id, string storeSpecificId)
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
 
         public string id { get; }
 
         public string storeSpecificId { get; }
-
-        public ProductType type { get; }
     }
 
     public class Product

@@ -59,19 +59,7 @@ namespace UnityEngine.UI
             set => _onValueChanged = value;
         }
 
-        public float minValue
-        {
-            get => _minValue;
-            set { _minValue = value; Set(_value); }
-        }
-
-        public float maxValue
-        {
-            get => _maxValue;
-            set { _maxValue = value; Set(_value); }
-        }
-
-        /// <summary>Clamped to [minValue, maxValue]; a change raises onValueChanged.</summary>
+        /// <summary>Clamped to [_minValue, _maxValue]; a change raises onValueChanged.</summary>
         public float value
         {
             get => _value;

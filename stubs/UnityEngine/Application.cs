@@ -12,13 +12,6 @@ namespace UnityEngine
         High = 4,
     }
 
-    public enum RuntimePlatform
-    {
-        WindowsPlayer = 2,
-        Android = 11,
-        LinuxPlayer = 13,
-    }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -28,8 +21,6 @@ namespace UnityEngine
         public static bool IsQuitting { get; set; }
 
         public static string version => "1.0";
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
 
         public static bool runInBackground { get; set; }

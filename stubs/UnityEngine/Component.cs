@@ -56,11 +56,9 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, false);
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine, null);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, null, routine);
-        public void StopAllCoroutines() => Coroutines.StopAll(this, false);
 
         /// <summary>Calls the parameterless method <paramref name="methodName"/> after <paramref name="time"/> seconds.</summary>
         public void Invoke(string methodName, float time) => Coroutines.Start(this, InvokeAfter(methodName, time), true);
-        public void CancelInvoke() => Coroutines.StopAll(this, true);
 
         private IEnumerator InvokeAfter(string methodName, float time)
         {

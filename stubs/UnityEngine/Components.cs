@@ -1,6 +1,6 @@
 // Stand-in for Unity's built-in components (Unity engine): Animator, Animation, AudioSource,
-// ParticleSystem, Camera, Canvas, CanvasGroup, Renderer/MeshRenderer. They keep the state that is set on
-// them (nothing is drawn, played or animated); Camera projects with a perspective of fieldOfView.
+// ParticleSystem, Camera, Canvas, CanvasGroup, Renderer/MeshRenderer. They keep the state that is read back
+// (nothing is drawn, played or animated); Camera projects with a perspective of fieldOfView.
 using System;
 using System.Collections.Generic;
 
@@ -23,30 +23,18 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        private readonly HashSet<string> _triggers = new HashSet<string>();
-        private readonly Dictionary<AvatarIKGoal, Vector3> _ikPositions = new Dictionary<AvatarIKGoal, Vector3>();
-        private readonly Dictionary<AvatarIKGoal, Quaternion> _ikRotations = new Dictionary<AvatarIKGoal, Quaternion>();
-        private readonly Dictionary<AvatarIKGoal, float> _ikPositionWeights = new Dictionary<AvatarIKGoal, float>();
-        private readonly Dictionary<AvatarIKGoal, float> _ikRotationWeights = new Dictionary<AvatarIKGoal, float>();
-        private Vector3 _lookAtPosition;
-        private float _lookAtWeight;
         public float GetFloat(string name) => _floats.TryGetValue(name, out var value) ? value : 0f;
         public void SetFloat(string name, float value) => _floats[name] = value;
-        public bool GetBool(string name) => _bools.TryGetValue(name, out var value) && value;
-        public void SetBool(string name, bool value) => _bools[name] = value;
-        public void SetTrigger(string name) => _triggers.Add(name);
-        public void ResetTrigger(string name) => _triggers.Remove(name);
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) => _ikPositions[goal] = goalPosition;
-        public Vector3 GetIKPosition(AvatarIKGoal goal) => _ikPositions.TryGetValue(goal, out var value) ? value : Vector3.zero;
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) => _ikRotations[goal] = goalRotation;
-        public Quaternion GetIKRotation(AvatarIKGoal goal) => _ikRotations.TryGetValue(goal, out var value) ? value : Quaternion.identity;
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) => _ikPositionWeights[goal] = value;
-        public float GetIKPositionWeight(AvatarIKGoal goal) => _ikPositionWeights.TryGetValue(goal, out var value) ? value : 0f;
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) => _ikRotationWeights[goal] = value;
-        public float GetIKRotationWeight(AvatarIKGoal goal) => _ikRotationWeights.TryGetValue(goal, out var value) ? value : 0f;
-        public void SetLookAtPosition(Vector3 lookAtPosition) => _lookAtPosition = lookAtPosition;
-        public void SetLookAtWeight(float weight) => _lookAtWeight = weight;
+
+        // Nothing is animated and nothing reads these back.
+        public void SetBool(string name, bool value) { }
+        public void SetTrigger(string name) { }
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
+        public void SetLookAtPosition(Vector3 lookAtPosition) { }
+        public void SetLookAtWeight(float weight) { }
     }
 
     public class Animation : Behaviour
@@ -146,12 +134,6 @@ namespace UnityEngine
             var depth = local.z == 0f ? 1e-6f : local.z;
             return new Vector3(local.x / (tan * aspect * depth) * 0.5f + 0.5f, local.y / (tan * depth) * 0.5f + 0.5f, local.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            var viewport = WorldToViewportPoint(position);
-            return new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z);
-        }
     }
 
     public class Canvas : Behaviour
@@ -162,7 +144,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Renderer : Component

@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public float progress { get; private set; }
 
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
 
         internal void Complete()

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Input and its devices (Unity engine): keys/buttons, axes, GPS (LocationService),
 // compass, gyroscope and WebCamTexture. What the devices report is set through stand-in-only setters
-// (Input.PressKey, Input.SetAxis, LocationService.SetDevice/SetPosition, Compass.SetHeading, Gyroscope.SetAttitude).
+// (Input.PressKey, LocationService.SetDevice/SetPosition, Compass.SetHeading, Gyroscope.SetAttitude).
 using System;
 using System.Collections.Generic;
 
@@ -11,23 +11,17 @@ namespace UnityEngine
         private static HashSet<string> _queued = NewKeySet();
         private static HashSet<string> _down = NewKeySet();
         private static HashSet<string> _up = NewKeySet();
-        private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
         public static LocationService location { get; } = new LocationService();
         public static Compass compass { get; } = new Compass();
         public static Gyroscope gyro { get; } = new Gyroscope();
         public static bool GetKeyDown(string name) => _down.Contains(name);
-        public static bool GetKey(string name) => _down.Contains(name);
-        public static bool GetKeyUp(string name) => _up.Contains(name);
         public static bool GetButtonDown(string buttonName) => _down.Contains(buttonName);
-        public static bool GetButton(string buttonName) => _down.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => _up.Contains(buttonName);
-        public static float GetAxis(string axisName) => _axes.TryGetValue(axisName, out var value) ? value : 0f;
+        /// <summary>No mouse or stick: every axis rests at 0.</summary>
+        public static float GetAxis(string axisName) => 0f;
 
         /// <summary>Stand-in only: the key/button is down during the next frame and up in the frame after.</summary>
         public static void PressKey(string name) => _queued.Add(name);
-
-        /// <summary>Stand-in only: GetAxis(name) returns this value until set again.</summary>
-        public static void SetAxis(string name, float value) => _axes[name] = value;
 
         internal static void BeginFrame()
         {
@@ -41,7 +35,6 @@ namespace UnityEngine
             _queued.Clear();
             _down.Clear();
             _up.Clear();
-            _axes.Clear();
         }
 
         private static HashSet<string> NewKeySet() => new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -107,8 +100,6 @@ namespace UnityEngine
         public bool enabled { get; set; }
 
         public float trueHeading { get; private set; }
-
-        public float magneticHeading => trueHeading;
 
         /// <summary>Stand-in only: the heading in degrees.</summary>
         public void SetHeading(float heading) => trueHeading = heading;

@@ -28,14 +28,9 @@ namespace UnityEngine
         public static object FromJson(string json, Type type)
         {
             var obj = Serialized.Create(type);
-            FromJsonOverwrite(json, obj);
-            return obj;
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
             using var document = JsonDocument.Parse(json);
-            new AssetReader(true).Fill(objectToOverwrite, document.RootElement, null);
+            new AssetReader(true).Fill(obj, document.RootElement, null);
+            return obj;
         }
 
         private static void WriteObject(Utf8JsonWriter writer, object obj)

@@ -19,7 +19,6 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float MoveTowards(float current, float target, float maxDelta) =>
             Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
         public static float Sin(float f) => (float)Math.Sin(f);
@@ -35,7 +34,6 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random _random = new System.Random();
-        public static void InitState(int seed) => _random = new System.Random(seed);
         public static float value => (float)_random.NextDouble();
 
         /// <summary>Both ends included.</summary>
@@ -162,8 +160,6 @@ namespace UnityEngine
             return n < 1e-12f ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-
         public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             var dot = Dot(a, b);
@@ -235,7 +231,6 @@ namespace UnityEngine
         }
 
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
@@ -271,19 +266,11 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white => new Color(1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f);
         public static Color red => new Color(1f, 0f, 0f);
         public static Color green => new Color(0f, 1f, 0f);
         public static Color blue => new Color(0f, 0f, 1f);
         public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
-        public static Color gray => new Color(0.5f, 0.5f, 0.5f);
         public static Color clear => new Color(0f, 0f, 0f, 0f);
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
 
         public static bool operator ==(Color a, Color b) => a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
         public static bool operator !=(Color a, Color b) => !(a == b);
@@ -316,6 +303,5 @@ namespace UnityEngine
 
         public Vector2 size => new Vector2(width, height);
         public float xMax => x + width;
-        public float yMax => y + height;
     }
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
 
         /// <summary>Destroys at the end of the frame in which <paramref name="t"/> seconds have passed.</summary>
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
 
         public static T Instantiate<T>(T original) where T : Object =>

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Physics and the colliders (Unity engine): Raycast tests the axis-aligned bounds
 // of the live, active, enabled colliders (from the transform's position and scale and the collider's own
-// center/size/radius/height); a ray starting inside a collider does not hit it.
+// center/radius/height); a ray starting inside a collider does not hit it.
 using System;
 
 namespace UnityEngine
@@ -101,22 +101,6 @@ namespace UnityEngine
         }
 
         private static float Axis(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        internal override Vector3 LocalCenter => center;
-        internal override Vector3 LocalHalfSize => size / 2f;
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        internal override Vector3 LocalCenter => center;
-        internal override Vector3 LocalHalfSize => new Vector3(radius, radius, radius);
     }
 
     /// <summary>Upright (along y) capsule.</summary>

@@ -47,9 +47,6 @@ namespace UnityEngine
         public static float time => (float)_time;
         public static double timeAsDouble => _time;
         public static float deltaTime { get; private set; } = PlayerLoop.FrameStep;
-        public static float unscaledTime => (float)_time;
-        public static float unscaledDeltaTime => deltaTime;
-        public static float realtimeSinceStartup => (float)_time;
 
         public static int frameCount { get; private set; }
 

@@ -30,21 +30,11 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) =>
             Values.TryGetValue(key, out var value) && value is string s ? s : defaultValue;
 
-        public static int GetInt(string key, int defaultValue = 0) =>
-            Values.TryGetValue(key, out var value) && value is int i ? i : defaultValue;
-
         public static float GetFloat(string key, float defaultValue = 0f) =>
             Values.TryGetValue(key, out var value) ? value is float f ? f : value is int i ? i : defaultValue : defaultValue;
 
         public static void SetString(string key, string value) => Set(key, value);
-        public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
 
         public static void DeleteAll()
         {

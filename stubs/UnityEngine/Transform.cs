@@ -62,7 +62,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Transform target) => LookAt(target.position);
-        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
 
@@ -112,8 +111,6 @@ namespace UnityEngine
             parent?._children.Add(this);
         }
 
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (_parent == null)
@@ -122,7 +119,6 @@ namespace UnityEngine
             _parent._children.Insert(System.Math.Clamp(index, 0, _parent._children.Count), this);
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         /// <summary>Finds a child by name, or a descendant by a "a/b/c" path.</summary>

@@ -24,8 +24,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get; }
 
-        public bool isLoaded => _handle == SceneManager._active._handle || _handle == Engine.DontDestroyHandle;
-        public bool IsValid() => buildIndex >= 0;
 
         public GameObject[] GetRootGameObjects()
         {
