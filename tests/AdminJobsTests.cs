@@ -29,6 +29,9 @@ namespace Tests
             Assert.True(game.ScreenShows("_commandNameText \"Remove PlayerPrefs\""));
             Assert.Contains("_logMessageText \"<color=#FFFFFF>[<b>Data</b>]</color> Initialize finish data context [DataContext]\"", game.Screen());
             Assert.Contains(Panel + "_itemsCountText [input] \"1\"", game.Screen());
+            // An ordinary log row shows its caller's stack trace too.
+            game.Do("click _showMessageButton#1");
+            Assert.True(game.ScreenShows(Panel + "_stackTraceText \"at "));
 
             // A blank id is the harmless mistake: the FormatException lands in the list as a row,
             // and that row shows its stack trace.

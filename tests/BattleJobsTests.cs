@@ -160,6 +160,11 @@ namespace Tests
             _game.Do("wait 0.5");
             _game.Do("click _leaveMatchButton");
             Assert.True(_game.RunUntil(() => _game.Resolve<UiManager>().CurrentSceneController is MainMenuUiSceneController));
+            // The menu opened anew shows the city again after the next move, even one within the same
+            // 0.1° sector (to its centre).
+            var here = Input.location.lastData;
+            _game.Do(FormattableString.Invariant($"gps {Math.Floor(here.latitude * 10) / 10 + 0.05} {here.longitude}"));
+            Assert.True(_game.ScreenShows("_userLocationText \"Sector "));
             _game.Do("wait 0.5");
             _game.Do("click _rescuredPeople");
             _game.Do("wait 0.5");

@@ -219,7 +219,8 @@ namespace Tests
             Assert.Contains(OnlineMaps.instance.markers, m => m.texture.name == "PartyMemberMarker");
             Tap(game, "" + Profile + "_closeButton");
             Tap(game, "_playWindow/_partyButton");
-            Assert.True(game.ScreenShows("_partyMembersList[0]/_nameText \"Bobby\""));
+            Assert.True(game.ScreenShows("_partyMembersList[0]/_playerInfoView/_nameText \"Bobby\""));
+            Assert.DoesNotContain("_partyMembersList[0]/_emptyView", game.Screen());
             Tap(game, "PartyPopup/_backButton");
 
             // J26: with two in the party nobody else votes, so the member goes at once.
@@ -250,7 +251,7 @@ namespace Tests
             Tap(game, "_yesButton");
             Assert.True(game.RunUntil(() => Party(game).IsPartyMember(bob.Id)));
             Tap(game, "_playWindow/_partyButton");
-            Assert.True(game.ScreenShows("_partyMembersList[0]/_nameText \"Bobby\""));
+            Assert.True(game.ScreenShows("_partyMembersList[0]/_playerInfoView/_nameText \"Bobby\""));
             Tap(game, "_leaveParty");
             Assert.True(game.RunUntil(() => !game.Screen().Contains("_nameText \"Bobby\"")));
             Assert.False(Party(game).InParty);

@@ -45,22 +45,17 @@ namespace GameServer
         {
             if (!s.InWorld) return;
             var a = s.Account;
-            var entering = s.Player == null;
-            if (entering)
+            if (s.Player == null)
             {
                 s.Player = new WorldObject { Id = a.Id, ItemId = Catalogue.User(a.Class), Health = a.Health, Weapon = a.Weapon, Player = a };
                 _objects[a.Id] = s.Player;
             }
             s.Player.Position = position;
 
-            var location = LocationName(position);
-            // Each stay in the world is told its name once (a client started anew knows none).
-            if (location != a.Location || entering)
-            {
-                a.Location = location;
-                s.Push(EventCode.UpdateUserLocationName,
-                    new UserLocationContainer(new Dictionary<Guid?, string> { { a.Id, location } }));
-            }
+            // Every move tells the player its location name (a menu opened anew shows none until then).
+            a.Location = LocationName(position);
+            s.Push(EventCode.UpdateUserLocationName,
+                new UserLocationContainer(new Dictionary<Guid?, string> { { a.Id, a.Location } }));
 
             if (_objects.Values.Count(o => Catalogue.IsCreature(o.ItemId) && Distance(o.Position, position) <= Catalogue.ViewMetres) < 3)
             {

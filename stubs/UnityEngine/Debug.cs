@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Debug and LogType (Unity engine): each message is one stdout line prefixed
-// "[Log] ", "[Warning] ", "[Error] " or "[Exception] ", and is raised on Application.logMessageReceived.
+// "[Log] ", "[Warning] ", "[Error] " or "[Exception] ", and is raised on Application.logMessageReceived
+// with the caller's stack trace (an exception's own trace for LogException).
 using System;
+using System.Diagnostics;
 using System.Linq;
 
 namespace UnityEngine
@@ -35,7 +37,11 @@ namespace UnityEngine
             Emit(LogType.Exception, string.IsNullOrEmpty(where) ? text : $"{text} ({where})", stackTrace);
         }
 
-        private static void Write(LogType type, object message) => Emit(type, message?.ToString() ?? "Null", "");
+        private static void Write(LogType type, object message) => Emit(type, message?.ToString() ?? "Null", CallerStackTrace());
+
+        /// <summary>The frames above Debug's own, one a line.</summary>
+        private static string CallerStackTrace() => string.Join("\n", new StackTrace(true).ToString().Split('\n')
+            .Select(line => line.Trim()).Where(line => line.Length > 0 && !line.StartsWith("at UnityEngine.Debug.")));
 
         private static void Emit(LogType type, string text, string stackTrace)
         {

@@ -271,8 +271,10 @@ namespace UnityEngine
                 if (kind != JsonValueKind.Object && (owner == null || _building.Contains(t) || _building.Count > MaxDepth))
                     return false;
                 var go = new GameObject(name, false);
+                // "$parent": the child (made for an earlier field) that this object goes under.
                 if (owner != null)
-                    go.transform.AttachRaw(owner.transform);
+                    go.transform.AttachRaw(kind == JsonValueKind.Object && v.TryGetProperty("$parent", out var parent)
+                        ? owner.transform.Find(parent.GetString()) ?? owner.transform : owner.transform);
                 var component = t == typeof(GameObject) ? go : (Object)go.AddComponent(t);
                 PopulatePrefab(go, component, v);
                 result = component;

@@ -226,7 +226,8 @@ namespace Core.Ui.Popups
                 return;
             }
 
-            // A player with no session id, or who is not a member of the party, can be invited.
+            // A player who is not a member of the party is offered "Add to party"; without a session id
+            // the button sends nothing (OnAddToPartyClicked).
             if (_playerInfo.SessionId.HasValue)
             {
                 if (PartyContext.PartyMembers.Value.TryGetValue(_playerInfo.SessionId.Value, out var partyMember))
