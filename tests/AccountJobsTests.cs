@@ -51,7 +51,9 @@ namespace Tests
             Guid account;
             using (var game = new TestGame(gameServer))
             {
-                Assert.True(LoggedIn(game));
+                // The login's initialization ends only once the account has arrived.
+                Assert.True(game.RunUntil(() => ProjectContext.Instance != null && game.Resolve<PlayerDataContext>().IsInitialized));
+                Assert.True(game.Resolve<PlayerDataContext>().IsLogged);
                 // No device id on this machine ("n/a"): a Guid is made and kept.
                 authId = PlayerPrefs.GetString("PlayerAuthId");
                 Assert.True(Guid.TryParse(authId, out _));
@@ -180,8 +182,14 @@ namespace Tests
                 // The option buttons click through SoundButton on the Ui channel.
                 var sources = PlayerLoop.RootObjects.Single(o => o.name == "SoundSources").GetComponentsInChildren<AudioSource>(true);
                 Assert.Contains(sources, s => s.clip.name == "Click");
+                // A click on a switched-off channel plays silent.
+                sound.SetChannelStatus(AudioChannel.Ui, false);
+                foreach (var source in sources)
+                    source.volume = 1f;
                 game.Do("click _backButton");
                 Assert.True(game.RunUntil(() => !game.Screen().Contains("OptionsPopup")));
+                Assert.Contains(sources, s => s.volume == 0f);
+                sound.SetChannelStatus(AudioChannel.Ui, true);
             }
             using (var again = new TestGame(gameServer, prefs))
             {

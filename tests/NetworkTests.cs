@@ -44,13 +44,17 @@ namespace Tests
             // Nobody has this session id: the server answers return code 1.
             ErrorCode? error = null;
             var replied = false;
+            var timedOut = false;
             photon.SendReliableRequest(new SearchUserRequest(Guid.NewGuid(), info => replied = true)
             {
-                ErrorCallback = (code, message) => error = code
+                ErrorCallback = (code, message) => error = code,
+                TimeoutCallback = () => timedOut = true
             });
             Assert.True(game.RunUntil(() => error != null));
             Assert.Equal(1, (int)error.Value);
             Assert.False(replied);
+            // An answered request does not time out as well.
+            Assert.False(game.RunUntil(() => timedOut, 11f));
         }
 
         [Fact]

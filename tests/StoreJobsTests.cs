@@ -170,13 +170,16 @@ namespace Tests
         {
             using var game = Boot();
             var health = 0;
+            var petHealth = false;
             game.Resolve<PlayerDataContext>().OnHealthChanged += h => health = h.Health;
+            game.Resolve<PlayerDataContext>().PetHealthChanged += h => petHealth = true;
             Tap(game, "_titleWindow/_inventoryButton");
             Tap(game, Cell + "3");
             Tap(game, "_medicalView/_useButton");
             Assert.True(game.ScreenShows("_medicalView/_itemsCountText \"x1\""));
             Assert.Equal("x1 x60 x1", Counts(game));
             Assert.True(game.RunUntil(() => health == 100));
+            Assert.False(petHealth);
             Assert.False(Loading());
         }
 

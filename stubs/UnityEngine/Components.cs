@@ -79,13 +79,13 @@ namespace UnityEngine
         public bool isPlaying =>
             _playing && (loop || Time.timeAsDouble < _startTime + (clip == null ? 0f : clip.length));
 
-        public void Play() => Play(0UL);
+        public void Play() => PlayDelayed(0f);
 
-        /// <summary>Delay in samples at 44.1 kHz.</summary>
-        public void Play(ulong delay)
+        /// <summary>Delay in seconds.</summary>
+        public void PlayDelayed(float delay)
         {
             _playing = true;
-            _startTime = Time.timeAsDouble + delay / 44100.0;
+            _startTime = Time.timeAsDouble + delay;
         }
 
         public void PlayOneShot(AudioClip clip) { }

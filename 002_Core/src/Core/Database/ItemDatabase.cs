@@ -69,15 +69,15 @@ namespace Core.Database
 
             for (int i = 0; i < items.Length; i++)
             {
-                UniLogger.Log(items[i].DataContainer().ToString());
+                UniLogger.Log(items[i].DataContainer());
                 if (items[i].DataContainer() == data)
                 {
                     return items[i].ItemID;
                 }
             }
             
-            // On no match this returns default(ItemId), and a null data argument throws here.
-            Debug.Log("Can't find item! " + data.ToString());
+            // On no match this returns default(ItemId).
+            Debug.Log("Can't find item! " + data);
             return default;
         }
 

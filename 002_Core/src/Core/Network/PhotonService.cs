@@ -141,9 +141,6 @@ namespace Core.Network
                     var responseAwaiterIs = _responseAwaiter.TryGetValue(syncCode, out IResponseAwaiter awaiter);
                     if (operationResponse.ReturnCode == (short) ErrorCode.Ok)
                     {
-                        // Only a successful reply clears the pending entry. After an error reply
-                        // the awaiter remains and will also receive ResponseTimeout once its
-                        // deadline passes.
                         RemoveResponse(syncCode);
                         if (responseAwaiterIs)
                         {
@@ -156,6 +153,7 @@ namespace Core.Network
                     }
                     else if (responseAwaiterIs)
                     {
+                        RemoveResponse(syncCode);
                         awaiter.ReturnErrorCode((ErrorCode) operationResponse.ReturnCode, operationResponse.DebugMessage);
                     }
                     else

@@ -145,7 +145,7 @@ namespace Core.Player
         {
             if (Login())
             {
-                while (IsLogged)
+                while (!IsLogged)
                     yield return null;
             }
             else

@@ -107,9 +107,9 @@ namespace Core.Sound
             Action onCompleted = null)
         {
             var source = _sourcesPool.Pop();
-            // Start volume is the channel volume multiplied by the master volume. For example, 0.8
-            // * 0.5 plays at 0.4.
-            var channelVolume = _soundSettings.GetChannelVolume(channel) * TotalVolume;
+            // Start volume is the channel volume multiplied by the master volume (0 for a disabled
+            // channel). For example, 0.8 * 0.5 plays at 0.4.
+            var channelVolume = GetChannelVolume(channel);
             _activeSources.Add(source);
             
             // When the source finishes, it leaves the active list and goes back to the pool before
@@ -146,6 +146,7 @@ namespace Core.Sound
                 activeSource.ForceStop();
                 _sourcesPool.Push(activeSource);
             }
+            _activeSources.Clear();
         }
         
         public void SetChannelStatus(AudioChannel channel, bool isEnabled)
@@ -159,10 +160,10 @@ namespace Core.Sound
                 return;
             }
 
-            // This only saves the flag. Sources that are already playing keep their volume until
-            // settings are applied again.
+            // Saved, then applied to the sources that are already playing.
             channelStatus.IsEnabled = isEnabled;
             SaveUserSoundSettings();
+            ApplyAudioSettings();
         }
 
         public bool GetChannelStatus(AudioChannel channel)

@@ -32,18 +32,17 @@ namespace Core.Sound
             _audioSource.volume = volume;
             _audioSource.loop = loop;
 
-            // AudioSource.Play(ulong) takes a delay in samples, not seconds, so a delay below 1 is
-            // cast to 0 samples.
-            _audioSource.Play((ulong) delay);
-            MainThreadDispatcher.StartCoroutine(WaitForComplete(delay));
+            _audioSource.PlayDelayed(delay);
+            MainThreadDispatcher.StartCoroutine(WaitForComplete(delay, onComplete));
         }
 
-        private IEnumerator WaitForComplete(float delay)
+        private IEnumerator WaitForComplete(float delay, Action<ISoundSource> onComplete)
         {
             // Waits for clip length plus delay in seconds; for looping clips this still fires
-            // after one pass.
+            // after one pass. A source stopped or played again since then has another callback.
             yield return new WaitForSeconds(_audioSource.clip.length + delay);
-            _onCompleteAction?.Invoke(this);
+            if (_onCompleteAction == onComplete)
+                _onCompleteAction?.Invoke(this);
         }
 
         public void ForceStop()

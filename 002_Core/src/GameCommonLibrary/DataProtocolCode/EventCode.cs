@@ -62,7 +62,7 @@ namespace GameCommonLibrary.DataProtocolCode
 
         UpdateUserHealth = 80,
 
-        UpdateUserPetHealth = 80,
+        UpdateUserPetHealth = 81,
 
         UpdateUserLocationName = 90,
 

@@ -10,10 +10,6 @@ namespace Core.Network.EventHandlers
         {
         }
 
-        /// <summary>
-        /// Shares EventCode.UpdateUserHealth with UserHealthHandler, so both decode the same
-        /// HealthInfo payload.
-        /// </summary>
-        public override EventCode Code => EventCode.UpdateUserHealth;
+        public override EventCode Code => EventCode.UpdateUserPetHealth;
     }
 }

@@ -12,10 +12,6 @@ namespace Core.Network.EventHandlers
         {
         }
 
-        /// <summary>
-        /// Uses the same code as UpdatePetHealthHandler; anything routing by Code alone must handle
-        /// both handlers sharing it.
-        /// </summary>
         public override EventCode Code => EventCode.UpdateUserHealth;
     }
 }

@@ -23,15 +23,13 @@ namespace GameCommonLibrary.MessagePackContent.DbEntityModels
         public FoodLootModelInfo(ItemId modelId,
                                  string modelName,
                                  int modelRarity,
-                                 int modelFoodLootCount,
+                                 int modelFoodLootComponentCount,
                                  uint modelFoodLootComponentId)
         {
             ModelId = modelId;
             ModelName = modelName;
             ModelRarity = modelRarity;
-            // The parameter name differs from the property name; only position links them, so the
-            // formatter depends on order here.
-            ModelFoodLootComponentCount = modelFoodLootCount;
+            ModelFoodLootComponentCount = modelFoodLootComponentCount;
             ModelFoodLootComponentId = modelFoodLootComponentId;
         }
     }
