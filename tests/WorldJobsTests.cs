@@ -205,7 +205,8 @@ namespace Tests
             Assert.True(game.RunUntil(() => !game.Screen().Contains("InfoMessagePopup")));
             Assert.Contains(medKit, Markers);
 
-            game.Do(Near(medKit, 15, 1));
+            // On the item's own longitude (where rounding once made the distance NaN).
+            game.Do(Near(medKit, -11, 0));
             game.Do("wait 0.5");
             game.Do("click _collectButton");
             Assert.True(game.RunUntil(() => !Markers.Contains(medKit) && (inventory.GetItem(medical)?.Count ?? 0) == before + 1));

@@ -57,8 +57,9 @@ namespace Core.Utility
 			vectorX = Math.Cos(y1 * Deg2Rad);
 			vectorY = Math.Cos(y2 * Deg2Rad);
 			cosP1P2 = Math.Cos((x1 - x2) * Deg2Rad);
-			dist1 = Math.Abs(R * Math.Acos(vectorP1 * vectorP1 + vectorX * vectorX * cosP1P2));
-			dist2 = Math.Abs(R * Math.Acos(vectorP2 * vectorP2 + vectorY * vectorY * cosP1P2));
+			// Rounding can push these arguments past 1 (equal longitudes), where Acos gives NaN.
+			dist1 = Math.Abs(R * Math.Acos(Math.Min(1, vectorP1 * vectorP1 + vectorX * vectorX * cosP1P2)));
+			dist2 = Math.Abs(R * Math.Acos(Math.Min(1, vectorP2 * vectorP2 + vectorY * vectorY * cosP1P2)));
 			dist = (dist1 + dist2) / 2;
 
 			var a = (R * Math.Acos(vectorP1 * vectorP2 + vectorX * vectorY));
