@@ -128,6 +128,19 @@ namespace Tests
             game.Do("wait 0.5");
             Assert.Equal(0.25f, location.Compass);
             Assert.Equal(0.25f, Marker("PlayerMarker").rotation);
+            // A turn within the 8-degree threshold keeps the heading.
+            game.Do("compass 95");
+            game.Do("wait 0.5");
+            Assert.Equal(0.25f, location.Compass);
+
+            // With emulation switched on in the asset, the emulated heading and position stay put.
+            var gps = game.Resolve<ILocationService>().GpsSettings;
+            ((UniRx.BoolReactiveProperty) gps.EmulateCoordinate).Value = true;
+            gps.EmulateCompass.Value = 180;
+            game.Do("gps 52.52 13.4");
+            game.Do("wait 0.5");
+            Assert.Equal(0.5f, location.Compass);
+            Assert.Equal(new WorldPosition(50.2629814147949f, 28.6628189086914f), location.Location);
         }
 
         [Fact]

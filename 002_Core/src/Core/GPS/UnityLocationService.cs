@@ -74,7 +74,8 @@ namespace Core.GPS
 
         private void OnEmulationCompassChanged(float angle)
         {
-            Compass.Value = angle;
+            // Degrees, kept as the fraction of a turn the device heading is kept in.
+            Compass.Value = angle / 360;
         }
 
         private void OnEmulationLatitudeChanged(double latitude)
@@ -90,7 +91,9 @@ namespace Core.GPS
         public void Tick()
         {
             UpdateLocationFromInput();
-            UpdateCompassFromInput();
+            // While emulating, the device heading does not replace the emulated one.
+            if (!GpsSettings.EmulateCoordinate.Value)
+                UpdateCompassFromInput();
         }
 
         /// <summary>
@@ -138,7 +141,7 @@ namespace Core.GPS
                 return;
             }
 
-            if (Math.Abs(_lastLocationInfo.timestamp - _locationService.lastData.timestamp) > 0)
+            if (!GpsSettings.EmulateCoordinate.Value && Math.Abs(_lastLocationInfo.timestamp - _locationService.lastData.timestamp) > 0)
             {
                 LocationInfo location = _locationService.lastData;
                 _lastLocationInfo = location;
@@ -150,7 +153,8 @@ namespace Core.GPS
         private void UpdateCompassFromInput()
         {
             var newHeading = _compass.trueHeading;
-            var diff = Compass.Value - newHeading;
+            // Compass holds a fraction of a turn (the map marker's rotation); compared in degrees.
+            var diff = Compass.Value * 360 - newHeading;
             
             if (diff > 180)
                 diff -= 360;
