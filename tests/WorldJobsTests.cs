@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using Core.GPS;
 using Core.Inventory;
 using Core.Network;
@@ -8,6 +9,7 @@ using Core.Player;
 using ExitGames.Client.Photon;
 using GameCommonLibrary.DataProtocolCode;
 using GameCommonLibrary.MessagePackContent.Item;
+using GameCommonLibrary.MessagePackContent.World.Damage;
 using GameCommonLibrary.MessagePackContent.World.Health;
 using GameCommonLibrary.MessagePackContent.World.SOI;
 using GameCommonLibrary.MessagePackContent.World.WOI;
@@ -19,7 +21,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The world and map jobs (J11-J16, J54) from the player: GPS, the title's Play, map markers.
+    /// The world and map jobs (J11-J16, J54) and the batching of own damage (J42) from the player: GPS, the title's Play, map markers.
     /// </summary>
     public class WorldJobsTests
     {
@@ -226,6 +228,22 @@ namespace Tests
             game.Do("wait 0.5");
             Assert.DoesNotContain("ItemPreviewPopup", game.Screen());
             Assert.DoesNotContain("LoadingDataPopup", game.Screen());
+        }
+
+        [Fact]
+        public void J42_OwnDamageIsQueuedAndSentAsOneRequestPerWindow()
+        {
+            using var game = Enter(52.52f, 13.4f);
+            var world = game.Resolve<WorldDataContext>();
+            var photon = game.Resolve<PhotonService>();
+            var syncCode = typeof(PhotonService).GetField("_syncCode", BindingFlags.NonPublic | BindingFlags.Instance);
+            var sent = (short) syncCode.GetValue(photon);
+            var miss = new DamageInfo(new SessionObjectInfo(game.Resolve<PlayerDataContext>().SessionGuid, new ItemId(ItemType.Weapon, 2)), UnityEngine.Vector3.forward);
+            Assert.True(world.SendDamage(miss));
+            Assert.True(world.SendDamage(miss));
+            Assert.True(world.SendDamage(miss));
+            game.Do("wait 1.5");
+            Assert.Equal(sent + 1, (short) syncCode.GetValue(photon));
         }
 
         [Fact]

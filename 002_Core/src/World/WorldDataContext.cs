@@ -60,10 +60,9 @@ namespace World
 
             // The buffer flushes when the time window ends or the count is reached, whichever
             // comes first. Empty windows are filtered out so no empty request is sent. The window
-            // is Mathf.Min(0.001f, SendDamageRate) seconds and the count is Mathf.Min(2,
-            // SendDamageCount). With rate 0.5 and count 10, a batch goes out after 0.001 s or 2
-            // items.
-            _damageInfoObserver.Buffer(TimeSpan.FromSeconds(Mathf.Min(0.001f, _networkConfiguration.SendDamageRate)), Mathf.Min(2, _networkConfiguration.SendDamageCount)).Where(i => i.Any()).Subscribe(SendDamageFromCache);
+            // is SendDamageRate seconds (at least 0.001) and the count SendDamageCount (at least
+            // 2). With rate 0.5 and count 10, a batch goes out after 0.5 s or 10 items.
+            _damageInfoObserver.Buffer(TimeSpan.FromSeconds(Mathf.Max(0.001f, _networkConfiguration.SendDamageRate)), Mathf.Max(2, _networkConfiguration.SendDamageCount)).Where(i => i.Any()).Subscribe(SendDamageFromCache);
         }
 
         /// <summary>
@@ -106,8 +105,9 @@ namespace World
         }
 
         /// <summary>
-        /// Only damage whose source is this player's session is queued; any other damage is logged
-        /// and dropped. SendDamageFromCache sends the queued damage later, not within this call.
+        /// Only damage whose source is this player's session is queued (true); any other damage is
+        /// logged and dropped (false). SendDamageFromCache sends the queued damage later, not within
+        /// this call.
         /// </summary>
         public bool SendDamage(DamageInfo damageInfo)
         {
@@ -120,7 +120,7 @@ namespace World
 
             _damageInfoObserver.OnNext(damageInfo);
 
-            return false;
+            return true;
         }
 
         protected override IEnumerator OnInitializeProcess()
