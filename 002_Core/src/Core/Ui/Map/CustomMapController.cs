@@ -113,8 +113,7 @@ namespace Core.Ui.Map
 			RedrawWorldMarkers();
 			SetMapToPosition(LocationContext.Location);
 
-			// Only this handle is kept. A redraw loop started from OnEnable is stopped only by a
-			// coroutine-wide stop or by disabling the object.
+			// OnDisable stops the loop through this handle; OnEnable starts a new one.
 			_redrawMapCoroutine = StartCoroutine(RedrawMapWithInterval());
 			
 			_onPartyChangedDisposable = PlayerContext.PartyContext.PartyMembers.Subscribe(OnPartyUpdated);
@@ -143,7 +142,7 @@ namespace Core.Ui.Map
 			if (_isInitialized)
 			{
 				_loadMapCoroutine = StartCoroutine(LoadingMapCoroutine());
-				StartCoroutine(RedrawMapWithInterval());
+				_redrawMapCoroutine = StartCoroutine(RedrawMapWithInterval());
 			}
 		}
 
@@ -235,8 +234,10 @@ namespace Core.Ui.Map
 			// GetMarkerTexture picks the player texture for it.
 			var userObject = new global::Map.WorldObject(LocationContext.Location, PlayerContext.SessionGuid, new ItemId(ItemType.User, 0));
 			_userMarker = AddMarkerToMap(userObject);
-			// Clearing OnClick makes taps on your own marker do nothing.
-			_userMarker.OnClick = null;
+			// Clearing OnClick makes taps on your own marker do nothing. A failed marker (null) is
+			// logged by AddMarkerToMap and the rebuild goes on.
+			if (_userMarker != null)
+				_userMarker.OnClick = null;
 		}
 		
 		private void UpdateUserMarker(WorldPosition userposition)
@@ -281,9 +282,13 @@ namespace Core.Ui.Map
 			}
 			
 			OnlineMapsMarker mapMarker = AddMarkerToMap(worldObject);
+			// A marker AddMarkerToMap failed to make (null, logged there) is not stored, so
+			// position, friend and party updates never reach a null marker.
+			if (mapMarker == null)
+				return;
 			var markerStruct = new WorldMapMarker(worldObject, mapMarker);
 			// Dictionary.Add throws if the id is already on the map, so every object must be added
-			// only once between clears. The stored marker may be null if AddMarkerToMap failed.
+			// only once between clears.
 			_worldMapMarkers.Add(markerStruct.WorldObject.Id, markerStruct);
 			_needRedraw = true;
 		}
@@ -441,13 +446,13 @@ namespace Core.Ui.Map
 
 		private IEnumerator LerpMapPosition(Vector2 from, Vector2 to, float speed = 1f, Ease ease = Ease.Linear)
 		{
-			// Map input is blocked while the map animates and is turned back on only when it
-			// reaches the target.
+			// Map input is blocked while the map animates and is turned back on when it reaches
+			// the target.
 			_mapImage.raycastTarget = false;
 			float t = 0;
-			// Ends only on exact equality. Eased values at t = 1 are expected to land on the
-			// target. At speed 1 this takes about one second, for example 60 frames at 60 fps.
-			while (_onlineMaps.position != to)
+			// Ends when t reaches 1, then the map is put exactly on the target (an overshooting
+			// ease may never land on it). At speed 1 this takes about one second.
+			while (t < 1)
 			{
 				float lerpedLon = DOVirtual.EasedValue(from.x, to.x, t, ease);
 				float lerpedLat = DOVirtual.EasedValue(from.y, to.y, t, ease);
@@ -457,6 +462,7 @@ namespace Core.Ui.Map
 				yield return new WaitForEndOfFrame();
 			}
 
+			_onlineMaps.position = to;
 			_mapImage.raycastTarget = true;
 		}
 		
