@@ -31,6 +31,8 @@ namespace Map
         private ItemId? _concreteWeaponID;
 
         const float EarthRadius = 6378137;
+        // First eccentricity of the WGS84 ellipsoid.
+        const float Eccentricity = 0.0818191908f;
 
         public WorldObject(float longitude, float latitude, Guid id, ItemId itemId, ItemId? concreteWeaponID)
         {
@@ -62,9 +64,10 @@ namespace Map
 
         public float CalculateAngle(double longitude, double latitude)
         {
-            float dx = (float)longitude - _longitude;
-            float logY1 = CalculateLog(_latitude);
-            float logY2 = CalculateLog((float)latitude);
+            // Longitudes and latitudes are in degrees; both differences are taken in radians.
+            float dx = ((float)longitude - _longitude) * Mathf.Deg2Rad;
+            float logY1 = CalculateLog(_latitude * Mathf.Deg2Rad);
+            float logY2 = CalculateLog((float)latitude * Mathf.Deg2Rad);
             float dy = logY2 - logY1;
             // Result is in radians within -π/2..π/2, and opposite directions give the same value.
             // Equal latitudes make dy zero, and with equal longitudes too the result is NaN.
@@ -74,7 +77,7 @@ namespace Map
         private float CalculateLog(float latitude)
         {
             float tan = Mathf.Tan(Mathf.PI / 4 + latitude / 2);
-            float pow = Mathf.Pow((1 - Mathf.Epsilon * Mathf.Sin(latitude)) / (1 + Mathf.Epsilon * Mathf.Sin(latitude)), Mathf.Epsilon / 2);
+            float pow = Mathf.Pow((1 - Eccentricity * Mathf.Sin(latitude)) / (1 + Eccentricity * Mathf.Sin(latitude)), Eccentricity / 2);
             return Mathf.Log(tan * pow);
         }
 
