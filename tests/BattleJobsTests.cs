@@ -203,6 +203,12 @@ namespace Tests
             Assert.True(_game.RunUntil(() => Ammo == 3));
             _game.Do("click _reloadWeaponButton");
             Assert.True(_game.ScreenShows("_magazineAmmoCount \"3\""));
+            // A reload loads only rounds the inventory holds (the magazine's are counted there).
+            Shoot();
+            Assert.True(_game.RunUntil(() => Ammo == 2));
+            _game.Do("click _reloadWeaponButton");
+            _game.Do("wait 2");
+            Assert.Contains("_magazineAmmoCount \"2\"", _game.Screen());
 
             // Companion commands without a dog are ignored (a thrown exception is logged).
             _game.Do("click _attackButton");

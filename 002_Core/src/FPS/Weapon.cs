@@ -245,7 +245,8 @@ namespace FPS
         private bool PartialReload()
         {
             var complete = false;
-            var newAmmoAvaible = _playerController.GetAmmo(1) > 0;
+            // The inventory count includes the rounds already in the magazine.
+            var newAmmoAvaible = _playerController.GetAmmo(_currentAmmoCount + 1) > _currentAmmoCount;
            
             // Loading stops when the magazine is full, the reserve is empty, or the trigger was
             // pressed.
@@ -278,10 +279,10 @@ namespace FPS
         
         private void ReloadAmmo()
         {
-            // For example, capacity 30 with 12 left asks for 18 and adds whatever GetAmmo returns,
-            // which may be fewer.
-            var demandAmmoSize = MagazineCapacity - _currentAmmoCount;
-            _currentAmmoCount += _playerController.GetAmmo(demandAmmoSize);
+            // The inventory count includes the rounds already in the magazine, so the magazine is
+            // filled up to its capacity or to what the inventory holds: capacity 30 with 12 rounds
+            // in the inventory gives 12.
+            _currentAmmoCount = _playerController.GetAmmo(MagazineCapacity);
         }
         
         public bool CanReload()
@@ -321,7 +322,7 @@ namespace FPS
             if (_audioSource != null && clip != null)
             {
                 _audioSource.clip = clip;
-                if (_audioSource.isPlaying)
+                if (!_audioSource.isPlaying)
                 {
                     _audioSource.Play();
                 }
