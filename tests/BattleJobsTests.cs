@@ -98,6 +98,26 @@ namespace Tests
         private Creature CreatureOf(WorldObject o) => Object.FindObjectsOfType<Creature>().Single(c => c.Guid == o.Id);
 
         [Fact]
+        public void J41_WalkersLeftBehindOnTheMapAreNotPlacedInTheBattle()
+        {
+            var first = Walkers[0];
+            Face(first);
+            // Leaving the world, then entering it farther on.
+            _game.Do("click _playWindow/_backButton");
+            _game.Do("wait 2");
+            _game.Do("gps 52.6 13.4");
+            _game.Do("click _playButton");
+            Assert.True(_game.RunUntil(() => Walkers.Any(w => w.Latitude > 52.55)));
+            var second = Walkers[0];
+            Face(second);
+            // Walking away: the server removes the second walker.
+            _game.Do("gps 52.7 13.4");
+            Assert.True(_game.RunUntil(() => !_game.Resolve<WorldObjectManager>().WorldObjects.ContainsKey(second.Id)));
+            Scan();
+            Assert.DoesNotContain(Object.FindObjectsOfType<Creature>(), c => c.Guid == first.Id || c.Guid == second.Id);
+        }
+
+        [Fact]
         public void J41_J42_J40_ScanThenShootingAWalkerKillsItReportsDamageAndShowsTheDroppedLoot()
         {
             var walker = Walkers[0];
@@ -251,6 +271,10 @@ namespace Tests
             var walker = Walkers[0];
             Face(walker);
             Scan();
+            // A step in the battle moves the dog by that step, not by the way walked before.
+            _game.Do(FormattableString.Invariant($"gps {walker.Latitude - 6 / MetresPerDegree} {walker.Longitude}"));
+            _game.Do("wait 0.5");
+            Assert.True(Vector3.Distance(Player.CurrentDog.transform.position, Player.transform.position) < 20);
 
             // Damage from another session's object is not sent; the walker keeps its health.
             var hits = 0;

@@ -59,6 +59,8 @@ namespace FPS
             // them.
             _worldContext.WorldObjectHealthChanged += UpdateObjectHealth;
             _worldContext.WorldReceivedDamage += DamageObject;
+            // Leaving the world drops its objects without removal events, so the cache goes too.
+            _worldContext.WorldExit += _objectInRange.Clear;
 
             _worldManager.OnAddObject += AddNewObject;
             _worldManager.OnUpdateObject += OnUpdateWorldObject;
@@ -119,15 +121,15 @@ namespace FPS
 
         private void UpdateObject(WorldObject worldObject)
         {
+            var guid = worldObject.Id;
+            //Cache new world object
+            _objectInRange[guid] = worldObject;
+
             if (!_fpsManager.FpsMode)
                 return;
 
-            var guid = worldObject.Id;
             if (_objectInRange.ContainsKey(guid) && _sessionAgents.ContainsKey(guid))
             {
-                //Cache new world object
-                _objectInRange[guid] = worldObject;
-
                 //Update SessionAgent
                 var agentPosition = new Vector3(worldObject.MercatorX - _locationContext.UserMercator.x, 0,
                     worldObject.MercatorY - _locationContext.UserMercator.y) * _fpsSettings.DistanceCoefficient;
@@ -181,16 +183,13 @@ namespace FPS
 
         private void RemoveObject(Guid guid)
         {
-            if (!_fpsManager.FpsMode)
-                return;
-
             if (_objectInRange.ContainsKey(guid))
             {
                 _objectInRange.Remove(guid);
             }
 
             // Dead agents are not destroyed here, leaving their removal to the kill reaction.
-            if (!_sessionAgents.ContainsKey(guid) || _sessionAgents[guid].AgentDead)
+            if (!_fpsManager.FpsMode || !_sessionAgents.ContainsKey(guid) || _sessionAgents[guid].AgentDead)
                 return;
 
             _sessionAgents[guid].RemoveSessionAgent();
@@ -214,7 +213,11 @@ namespace FPS
         {
             ForceViewRechek();
 
-            if (!_fpsManager.FpsMode || _sessionAgents.Count == 0) return;
+            if (!_fpsManager.FpsMode || _sessionAgents.Count == 0)
+            {
+                _lastUserMerkator = _locationContext.UserMercator;
+                return;
+            }
 
             var mercX = _locationContext.UserMercator.x;
             var mercY = _locationContext.UserMercator.y;
