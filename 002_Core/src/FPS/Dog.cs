@@ -240,8 +240,8 @@ namespace FPS
         public void Death()
         {
             _animator.SetBool("Death", true);
-            // The object is removed 30 seconds later. This method does not change _dogState or
-            // _agentDead.
+            // The dog stops acting at once; the object is removed 30 seconds later.
+            _agentDead = true;
             Destroy(gameObject, 30);
         }
 

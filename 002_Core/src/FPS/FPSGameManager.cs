@@ -92,8 +92,7 @@ namespace FPS
             }
 
             ClientItem item = new ClientItem(_equipment[ItemType.Dog], 1);
-            // The dog definition is always read from ItemId(Dog, 0), whichever dog is equipped.
-            ItemId itemId = new ItemId(ItemType.Dog, 0);
+            ItemId itemId = item.Id;
             DogItem dogItem = _itemDatabase.GetItem<DogItem>(itemId);
             // The dog spawns 10 units along +z, scaled. With a coefficient of 0.5 it appears at
             // (0, 0, 5).

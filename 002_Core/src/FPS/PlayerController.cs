@@ -309,8 +309,8 @@ namespace FPS
                 //Remove  cache item
                 CurrentWeaponClientItem = null;
                 //remove ammo counter ui
-                OnMagazineAmmoChanged(0);
-                OnTotalAmmoChanged(0);
+                OnMagazineAmmoChanged?.Invoke(0);
+                OnTotalAmmoChanged?.Invoke(0);
                 //update weapon
                 _gameManager.ReEquipWeapon(CurrentWeapon);
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GameCommonLibrary.MessagePackContent.Item;
 using GameCommonLibrary.MessagePackContent.World.SOI;
 using UnityEngine;
@@ -97,8 +98,8 @@ namespace FPS
         }
 
         /// <summary>
-        /// With no agents near the target it moves until within 0.005 units; otherwise it stops
-        /// once within _moveToTargetLimit.
+        /// With no other agents near the target it moves until within 0.005 units; otherwise it
+        /// stops once within _moveToTargetLimit.
         /// </summary>
         protected virtual void ProcessMove()
         {
@@ -150,12 +151,12 @@ namespace FPS
         }
 
         /// <summary>
-        /// The range check includes this agent itself if it lies within the limit of the point.
+        /// The range check leaves out this agent itself.
         /// </summary>
         private bool CalculateMoveRange(Vector3 point, out float range)
         {
             var targets = _sessionManager.GetObjectInRange(point, _moveToTargetLimit);
-            if (targets != null && targets.Length > 0)
+            if (targets != null && targets.Any(t => t != this))
             {
                 range = _moveToTargetLimit;
                 return true;
