@@ -46,15 +46,6 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier => "n/a";
     }
 
-    public struct Resolution
-    {
-        public int width { get; set; }
-
-        public int height { get; set; }
-
-        public int refreshRate { get; set; }
-    }
-
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
@@ -66,7 +57,6 @@ namespace UnityEngine
     {
         public static int width => 1080;
         public static int height => 1920;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 

@@ -33,10 +33,13 @@ namespace Core.Ui.Game
         {
             PlayerController = FindObjectOfType<PlayerController>();
             
-            // This handler is not removed here, so the player controller keeps a reference to this
-            // panel.
             PlayerController.OnHit += OnPlayerHit;
             _camera = Camera.main;
+        }
+
+        protected override void OnDestroy()
+        {
+            PlayerController.OnHit -= OnPlayerHit;
         }
 
         private void OnPlayerHit(Vector3 hitPoint, HealthInfo arg2)
@@ -50,8 +53,8 @@ namespace Core.Ui.Game
         private Camera _camera;
         private void ShowDamageInfoText(Vector2 screenSpacePoint, HealthInfo healthInfo, float duration = 2)
         {
-            // Viewport 0..1 is scaled by screen resolution. On 1920x1080, (0.5, 0.5) becomes (960,
-            // 540) as an anchored position.
+            // Viewport 0..1 is scaled by the window size. In a 1920x1080 window, (0.5, 0.5) becomes
+            // (960, 540) as an anchored position.
             Vector2 spawnPointOnCanvas = FromViewportToCanvasSpace(screenSpacePoint);
             DamageTextItem textItem = _damageTextPool.Pop();
             // The label drifts by its own rect size, up and to the right.
@@ -77,7 +80,7 @@ namespace Core.Ui.Game
 
         private Vector2 FromViewportToCanvasSpace(Vector2 viewportPoint)
         {
-            return new Vector2(viewportPoint.x * Screen.currentResolution.width, viewportPoint.y * Screen.currentResolution.height);
+            return new Vector2(viewportPoint.x * Screen.width, viewportPoint.y * Screen.height);
         }
     }
     
