@@ -256,5 +256,17 @@ namespace Tests
             Tap(game, "_titleWindow/_watchAdsButton");
             Assert.True(game.ScreenShows("_userCashText \"600\""));
         }
+
+        [Fact]
+        public void J37_ASecondTapBeforeTheVideoLoadsShowsOneAdAndCreditsOnce()
+        {
+            using var game = Boot();
+            game.Do("click _titleWindow/_watchAdsButton");
+            game.Do("click _titleWindow/_watchAdsButton");
+            Assert.True(game.ScreenShows("_userCashText \"550\""));
+            // The next video loads after the reward, and nothing shows it unasked.
+            game.Do("wait 2");
+            Assert.Contains("_userCashText \"550\"", game.Screen());
+        }
     }
 }

@@ -35,6 +35,9 @@ namespace Tests
             typeof(CompositeResolver).GetField("isFreezed", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             // So does the billing controller IAPManager keeps in a static field.
             typeof(Core.IAP.IAPManager).GetField("_storeController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            // And the ads singleton: the video and the handlers an earlier start left on it.
+            foreach (var field in typeof(GoogleMobileAds.Api.RewardBasedVideoAd).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                field.SetValue(GoogleMobileAds.Api.RewardBasedVideoAd.Instance, null);
             GameBoot.Start(PrefsFile, (ushort)Server.Port);
         }
 

@@ -39,8 +39,6 @@ namespace Core.Ui.MainMenu
         [Inject]
         private PhotonService _photonService;
 
-        private Action _adLoadAction;
-
         protected override void Start()
         {
             _playButton.onClick.AddListener(OnPlayButtonClicked);
@@ -93,13 +91,12 @@ namespace Core.Ui.MainMenu
         private void OnRewardVideoComplete(string rewardType, double rewardCount)
         {
             var loadingPopup = OpenPopup<LoadingDataPopup>();
-            // The callback ignores its bool, so the thanks message appears whether or not the
-            // server grants the reward.
+            // The thanks message appears only when the server grants the reward.
             Action<bool> action = (b) =>
             {
                 loadingPopup.ClosePopup();
                 var infoMessagePopup = OpenPopup<InfoMessagePopup>();
-                infoMessagePopup.Init("Thanks!", "The award will now be credited", "OK");
+                infoMessagePopup.Init(b ? "Thanks!" : "Sorry", b ? "The award will now be credited" : "The award was not granted", "OK");
             };
 
             GetAdRewardRequest request = new GetAdRewardRequest(action);
@@ -117,17 +114,18 @@ namespace Core.Ui.MainMenu
             {
                 _adsManager.RequestRewardVideo();
                 var loadingPopup = OpenPopup<LoadingDataPopup>();
-                // Kept in a field so the lambda can unsubscribe itself once the ad loads, showing
-                // it only once.
-                _adLoadAction = () =>
+                // Kept in a local so each click's lambda unsubscribes itself once the ad loads,
+                // showing it only once.
+                Action adLoadAction = null;
+                adLoadAction = () =>
                 {
                     loadingPopup.ClosePopup();
                     _adsManager.ShowAd();
-                    _adsManager.OnRewardVideoLoaded -= _adLoadAction;
+                    _adsManager.OnRewardVideoLoaded -= adLoadAction;
                 };
                 // Every click while not loaded requests another video, opens another loading popup
-                // and adds another handler, and each handler calls ShowAd.
-                _adsManager.OnRewardVideoLoaded += _adLoadAction;
+                // and adds another handler; the first to run shows the ad.
+                _adsManager.OnRewardVideoLoaded += adLoadAction;
             }
             else
             {
