@@ -136,6 +136,12 @@ namespace Tests
             Assert.True(game.ScreenShows("_companionSlotCell/_itemsCountText"));
             Assert.DoesNotContain("_companionView/_equipButton", game.Screen());
             Assert.True(equipment.IsEquip(Dog));
+            // A hidden view stays hidden when the equipment changes.
+            Assert.DoesNotContain("_weaponView/", game.Screen());
+            Tap(game, Cell + "1");
+            Tap(game, "_weaponView/_equipButton");
+            Assert.True(game.RunUntil(() => !equipment.IsEquip(Pistol)));
+            Assert.DoesNotContain("_companionView/", game.Screen());
         }
 
         [Fact]

@@ -80,6 +80,9 @@ namespace Core.Ui.Popups
             CurrentItem = item;
             ItemConfig = itemConfig;
             _isEquipped = isEquipped;
+            // Activation comes first so the panel becomes visible even if a later field assignment
+            // throws. Only Show activates: an equipment change refreshes a hidden view in place.
+            gameObject.SetActive(true);
             UpdateUi();
         }
 
@@ -90,9 +93,6 @@ namespace Core.Ui.Popups
 
         protected virtual void UpdateUi()
         {
-            // Activation comes first so the panel becomes visible even if a later field assignment
-            // throws.
-            gameObject.SetActive(true);
             _itemNameText.text = ItemConfig.Name;
             _itemTypeText.text = string.Format(ITEM_TYPE_FORMAT, CurrentItem.ItemType);
             _itemDescriptionText.text = ItemConfig.Description;
