@@ -179,6 +179,48 @@ namespace Tests
         }
 
         [Fact]
+        public void J22_ConfirmingARemovalRemovesTheFriendAskedAboutThoughTheListChangedMeanwhile()
+        {
+            using var game = Enter();
+            var player = game.Resolve<PlayerDataContext>();
+            var carol = Peer.Join(game, "Carol", 55.7502f);
+            var bob = Peer.Join(game, "Bobby", 55.7501f);
+            carol.Send(new AddFriendRequest(Me(game)));
+            Assert.True(game.RunUntil(() => player.Friends.ContainsKey(carol.Id)));
+            bob.Send(new AddFriendRequest(Me(game)));
+            Assert.True(game.RunUntil(() => player.Friends.ContainsKey(bob.Id)));
+            player.ApproveFriend(carol.Id);
+            player.ApproveFriend(bob.Id);
+            Assert.True(game.RunUntil(() => player.Friends.Values.All(f => f.IsFriend)));
+            Tap(game, "_socialButton");
+            Assert.True(game.ScreenShows("_nameText \"Carol\""));
+            var names = game.Screen().Split('\n').Where(l => l.Contains("_friendItemPrefab(Clone)/_nameText")).ToList();
+            Tap(game, "_removeButton#" + (names.FindIndex(l => l.Contains("Carol")) + 1));
+            // Carol ends it while the question is open; her row then shows Bobby.
+            carol.Send(new RemoveFriendRequest(player.Account.UserId));
+            Assert.True(game.RunUntil(() => !player.Friends.ContainsKey(carol.Id)));
+            Tap(game, "_acceptButton");
+            game.Do("wait 1");
+            Assert.True(player.Friends.ContainsKey(bob.Id));
+        }
+
+        [Fact]
+        public void J23_ANoticeClosedByATapLeavesNoPendingCloseForTheNextNotice()
+        {
+            using var game = new TestGame();
+            Assert.True(game.ScreenShows("_chooseButton"));
+            Push(game, EventCode.UpdateFriendStatus, new FriendInfo(Guid.NewGuid(), null, FriendStatus.Approval, "Zed"));
+            Assert.True(game.ScreenShows("<b>Zed</b>"));
+            Tap(game, "_messageButton");
+            Assert.DoesNotContain("<b>Zed</b>", game.Screen());
+            game.Do("wait 2");
+            Push(game, EventCode.UpdateFriendStatus, new FriendInfo(Guid.NewGuid(), null, FriendStatus.Approval, "Yan"));
+            // Past the first notice's four and a half seconds, the second is still shown.
+            game.Do("wait 3");
+            Assert.Contains("<b>Yan</b>", game.Screen());
+        }
+
+        [Fact]
         public void J21_DecliningARequestAsksFirstAndEndsItOnBothSides()
         {
             using var game = Enter();

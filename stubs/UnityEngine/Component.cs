@@ -60,6 +60,9 @@ namespace UnityEngine
         /// <summary>Calls the parameterless method <paramref name="methodName"/> after <paramref name="time"/> seconds.</summary>
         public void Invoke(string methodName, float time) => Coroutines.Start(this, InvokeAfter(methodName, time), true);
 
+        /// <summary>Cancels this behaviour's pending Invoke calls (the game invokes one method a behaviour, so the name is not told apart).</summary>
+        public void CancelInvoke(string methodName) => Coroutines.StopAll(this, true);
+
         private IEnumerator InvokeAfter(string methodName, float time)
         {
             yield return new WaitForSeconds(time);

@@ -50,7 +50,8 @@ namespace Core.Ui.Notification
         {
             _messageText.text =  string.Format(NotificationFormat, _titleTextSize, titleText, messageText);
             // Invoke looks the method up by name, so renaming CloseMessage silently stops the
-            // auto-close. If it is closed early by a tap, the pending call can still fire later.
+            // auto-close. CloseMessage cancels it, so a notice closed early by a tap and reused
+            // gets no stale call.
             Invoke("CloseMessage",4.5f);
         }
 
@@ -71,6 +72,7 @@ namespace Core.Ui.Notification
 
         public void CloseMessage()
         {
+            CancelInvoke("CloseMessage");
             OnCloseMessage?.Invoke(this);
         }
         #endregion

@@ -135,7 +135,9 @@ namespace Core.Ui.Popups
         private void OnItemCancelClicked(FriendListItem item)
         {
             // Only friends and incoming requests offer removal; the sent-requests tab does nothing
-            // here.
+            // here. The account is read now: the row may be reused for another friend before the
+            // answer.
+            var accountId = item.FriendInfo.AccountId;
             switch (_currentFilter)
             {
                 case FriendStatus.Approval:
@@ -143,9 +145,7 @@ namespace Core.Ui.Popups
                     {
                         if (result)
                         {
-                            // Captures the item, not its model; if the row is reused before
-                            // confirmation the later model's account is used.
-                            PlayerContext.RemoveFriend(item.FriendInfo.AccountId);
+                            PlayerContext.RemoveFriend(accountId);
                         }
                     };
                 
@@ -157,7 +157,7 @@ namespace Core.Ui.Popups
                     {
                         if (result)
                         {
-                            PlayerContext.RevokeFriend(item.FriendInfo.AccountId);
+                            PlayerContext.RevokeFriend(accountId);
                         }
                     };
                 
@@ -189,6 +189,7 @@ namespace Core.Ui.Popups
         /// </summary>
         private void OnFriendItemClicked(FriendListItem item)
         {
+            var accountId = item.FriendInfo.AccountId;
             switch (_currentFilter)
             {
                 case FriendStatus.Approval:
@@ -200,7 +201,7 @@ namespace Core.Ui.Popups
                     {
                         if (result)
                         {
-                            PlayerContext.ApproveFriend(item.FriendInfo.AccountId);
+                            PlayerContext.ApproveFriend(accountId);
                         }
                     };
                     var revokePopup = OpenPopup<AcceptMessagePopup>();
