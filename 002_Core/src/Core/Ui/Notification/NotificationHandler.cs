@@ -54,9 +54,8 @@ namespace Core.Ui.Notification
         {
             Debug.Log($"Friend AccId: {friendStatus.AccountId} SesId: {friendStatus.SessionId}\nUser {_playerContext.Account.UserId} SesId: {_playerContext.SessionGuid}");
             
-            // Compares the friend's account id with this player's session guid, so only an entry
-            // carrying the player's own session is skipped.
-            if (friendStatus.AccountId == _playerContext.SessionGuid)
+            // An entry about the player's own account is skipped.
+            if (friendStatus.AccountId == _playerContext.Account.UserId)
                 return;
 
             switch (friendStatus.Status)

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 namespace Core.Ui.Popups
 {
 	/// <summary>
-	/// One store tile. Init must run before Start, because UpdateUi reads the product data there.
+	/// One store tile. Init shows the product data whether it runs before or after Start.
 	/// </summary>
 	public class InAppProductItem : UiController
 	{
@@ -34,6 +34,7 @@ namespace Core.Ui.Popups
 		public void Init(IAPProductInfo productData)
 		{
 			_productData = productData;
+			UpdateUi();
 		}
 
 		#region UnityMethods

@@ -43,9 +43,6 @@ namespace Core.Ui.Popups
             _closeButton.onClick.AddListener(ClosePopup);
             _feedButton.onClick.AddListener(OnFeedClicked);
             _playerContext.OnRescuedPeopleUpdateEvent += OnRescuedPeopleUpdate;
-            // This check runs only once in Start. Later updates refresh the text and the bar but
-            // never re-enable or disable the button.
-            _feedButton.interactable = ResquedPeopleInfo.PeopleAmount > 0;
             UpdateUi();
         }
 
@@ -60,6 +57,8 @@ namespace Core.Ui.Popups
         private void UpdateUi()
         {
             _peopleCountText.text = ResquedPeopleInfo.PeopleAmount.ToString();
+            // Every update enables the button only while someone is there to feed.
+            _feedButton.interactable = ResquedPeopleInfo.PeopleAmount > 0;
             UpdateProgressBar(ResquedPeopleInfo.StateOfRecovered);
         }
 
