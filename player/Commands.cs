@@ -167,7 +167,7 @@ namespace Player
 
         /// <summary>
         /// Opens the admin panel as AdminPanelButton.OpenAdminPanel does: the panel prefab instantiated, then
-        /// injected by the scene's container (the button itself destroys itself on start, so no build shows it).
+        /// injected by the scene's container (the button, which only a debug build keeps, is in no scene here).
         /// </summary>
         private static void OpenAdminPanel()
         {

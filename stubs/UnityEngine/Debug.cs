@@ -18,6 +18,9 @@ namespace UnityEngine
 
     public static class Debug
     {
+        /// <summary>The player runs as the editor and a development build do.</summary>
+        public static bool isDebugBuild => true;
+
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));

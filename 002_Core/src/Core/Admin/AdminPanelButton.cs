@@ -17,7 +17,9 @@ namespace Core.Admin
 
         private void Start()
         {
-            Destroy(gameObject);
+            // Only a debug build keeps the button; a release build drops it on its first frame.
+            if (!Debug.isDebugBuild)
+                Destroy(gameObject);
             _openPanelButton.onClick.AddListener(OpenAdminPanel);
         }
 
