@@ -136,6 +136,12 @@ namespace Tests
             Assert.True(game.ScreenShows("_companionSlotCell/_itemsCountText"));
             Assert.DoesNotContain("_companionView/_equipButton", game.Screen());
             Assert.True(equipment.IsEquip(Dog));
+            // A hidden view stays hidden when the equipment changes.
+            Assert.DoesNotContain("_weaponView/", game.Screen());
+            Tap(game, Cell + "1");
+            Tap(game, "_weaponView/_equipButton");
+            Assert.True(game.RunUntil(() => !equipment.IsEquip(Pistol)));
+            Assert.DoesNotContain("_companionView/", game.Screen());
         }
 
         [Fact]
@@ -258,6 +264,18 @@ namespace Tests
             game.Do("wait 0.2");
             Tap(game, "_titleWindow/_watchAdsButton");
             Assert.True(game.ScreenShows("_userCashText \"600\""));
+        }
+
+        [Fact]
+        public void J37_ASecondTapBeforeTheVideoLoadsShowsOneAdAndCreditsOnce()
+        {
+            using var game = Boot();
+            game.Do("click _titleWindow/_watchAdsButton");
+            game.Do("click _titleWindow/_watchAdsButton");
+            Assert.True(game.ScreenShows("_userCashText \"550\""));
+            // The next video loads after the reward, and nothing shows it unasked.
+            game.Do("wait 2");
+            Assert.Contains("_userCashText \"550\"", game.Screen());
         }
     }
 }
