@@ -87,24 +87,4 @@ namespace Core.Ui.Popups
             _equipment.Equip(ItemType.Dog, CurrentItem.Id, equipCallback);
         }
     }
-
-    /// <summary>
-    /// Plain inventory panel that only offers removal.
-    /// </summary>
-    public sealed class DefaultInventoryPanelView : InventoryInfoPanelView
-    {
-        [SerializeField] private UnityEngine.UI.Button _removeItemButton;
-        
-        protected override void Start()
-        {
-            base.Start();
-            _removeItemButton.onClick.AddListener(RemoveItemFromInventory);
-        }
-
-        protected override void OnDestroy()
-        {
-            base.OnDestroy();
-            _removeItemButton.onClick.RemoveAllListeners();
-        }
-    }
 }
