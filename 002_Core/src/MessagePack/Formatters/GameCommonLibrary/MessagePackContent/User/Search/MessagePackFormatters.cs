@@ -28,7 +28,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.Searc
         /// </summary>
         public int Serialize(ref byte[] bytes, int offset, PlayerInfo value, IFormatterResolver formatterResolver)
         {
-            var num = offset;
+            var startOffset = offset;
             // Writes a fixed five-element array header; the count must match the number of fields
             // written below or readers will misalign.
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 5);
@@ -37,7 +37,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.Searc
             offset += formatterResolver.GetFormatterWithVerify<string>().Serialize(ref bytes, offset, value.Name, formatterResolver);
             offset += formatterResolver.GetFormatterWithVerify<string>().Serialize(ref bytes, offset, value.Location, formatterResolver);
             offset += MessagePackBinary.WriteInt32(ref bytes, offset, value.Rank);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public PlayerInfo Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -48,11 +48,11 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.Searc
             {
                 throw new InvalidOperationException("typecode is null, struct not supported");
             }
-            var num = offset;
+            var startOffset = offset;
             // Fields are positional: index in the array is the field id, so the write order in
             // Serialize (AccountId, SessionId, Name, Location, Rank) is the wire contract.
             // Reordering either side breaks compatibility with peers built from the other order.
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             var accountId = default(Guid);
             var sessionId = default(Guid?);
@@ -62,7 +62,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.Searc
             // Reads as many elements as the header declares, not five. A shorter array leaves the
             // remaining fields at their defaults (for example a 3-element payload yields Location
             // null and Rank 0); a longer one skips the extras.
-            for (var i = 0; i < num2; i++)
+            for (var i = 0; i < length; i++)
             {
                 switch (i)
                 {
@@ -93,7 +93,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.Searc
             }
             // readSize is reported as the total span from the array header to the end of the last
             // element, which the caller uses to continue past this object.
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new PlayerInfo(accountId, sessionId, name, location, rank);
             return result;
         }
@@ -119,10 +119,10 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.UserL
             {
                 return MessagePackBinary.WriteNil(ref bytes, offset);
             }
-            var num = offset;
+            var startOffset = offset;
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 1);
             offset += formatterResolver.GetFormatterWithVerify<Dictionary<Guid?, string>>().Serialize(ref bytes, offset, value.DictionaryUserLocation, formatterResolver);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public UserLocationContainer Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -133,15 +133,15 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.UserL
                 readSize = 1;
                 return null;
             }
-            var num = offset;
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var startOffset = offset;
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             // Stays null if the array header declares zero elements, so an empty array decodes to
             // a container whose dictionary is null.
             Dictionary<Guid?, string> dictionaryUserLocation = null;
             // Here the offset advance sits in the loop header instead of the body; the effect
             // matches the other formatters, and each case must still set readSize.
-            for (var i = 0; i < num2; i++, offset += readSize)
+            for (var i = 0; i < length; i++, offset += readSize)
             {
                 switch (i)
                 {
@@ -153,7 +153,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.UserL
                         break;
                 }
             }
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new UserLocationContainer(dictionaryUserLocation);
             return result;
         }
@@ -175,10 +175,10 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.UserL
             {
                 return MessagePackBinary.WriteNil(ref bytes, offset);
             }
-            var num = offset;
+            var startOffset = offset;
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 1);
             offset += formatterResolver.GetFormatterWithVerify<Guid?[]>().Serialize(ref bytes, offset, value.UserSessionIdArray, formatterResolver);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public UserSessionIdContainer Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -188,12 +188,12 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.UserL
                 readSize = 1;
                 return null;
             }
-            var num = offset;
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var startOffset = offset;
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             // Stays null when the incoming array has no elements.
             Guid?[] userSessionIdArray = null;
-            for (var i = 0; i < num2; i++, offset += readSize)
+            for (var i = 0; i < length; i++, offset += readSize)
             {
                 switch (i)
                 {
@@ -205,7 +205,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.UserL
                         break;
                 }
             }
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new UserSessionIdContainer(userSessionIdArray);
             return result;
         }
@@ -224,10 +224,10 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Heal
 
         public int Serialize(ref byte[] bytes, int offset, HealthInfo value, IFormatterResolver formatterResolver)
         {
-            var num = offset;
+            var startOffset = offset;
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 1);
             offset += MessagePackBinary.WriteInt32(ref bytes, offset, value.Health);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public HealthInfo Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -238,12 +238,12 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Heal
             {
                 throw new InvalidOperationException("typecode is null, struct not supported");
             }
-            var num = offset;
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var startOffset = offset;
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             // Zero is the value used when the payload omits the element.
             var health = 0;
-            for (var i = 0; i < num2; i++, offset += readSize)
+            for (var i = 0; i < length; i++, offset += readSize)
             {
                 switch (i)
                 {
@@ -255,7 +255,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Heal
                         break;
                 }
             }
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new HealthInfo(health);
             return result;
         }
@@ -275,11 +275,11 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.SOI 
 
         public int Serialize(ref byte[] bytes, int offset, SessionObjectInfo value, IFormatterResolver formatterResolver)
         {
-            var num = offset;
+            var startOffset = offset;
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 2);
             offset += formatterResolver.GetFormatterWithVerify<Guid>().Serialize(ref bytes, offset, value.SessionId, formatterResolver);
             offset += formatterResolver.GetFormatterWithVerify<ItemId>().Serialize(ref bytes, offset, value.ItemId, formatterResolver);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public SessionObjectInfo Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -288,13 +288,13 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.SOI 
             {
                 throw new InvalidOperationException("typecode is null, struct not supported");
             }
-            var num = offset;
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var startOffset = offset;
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             // Guid.Empty and default ItemId stand for fields missing from a short payload.
             var sessionId = default(Guid);
             var itemId = default(ItemId);
-            for (var i = 0; i < num2; i++)
+            for (var i = 0; i < length; i++)
             {
                 switch (i)
                 {
@@ -310,7 +310,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.SOI 
                 }
                 offset += readSize;
             }
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new SessionObjectInfo(sessionId, itemId);
             return result;
         }
@@ -329,10 +329,10 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.SOI 
         {
             // No null check is made on value before reading SessionObjects, and Deserialize throws
             // on nil, so this container is handled like a struct on both sides.
-            var num = offset;
+            var startOffset = offset;
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 1);
             offset += formatterResolver.GetFormatterWithVerify<SessionObjectInfo[]>().Serialize(ref bytes, offset, value.SessionObjects, formatterResolver);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public SessionObjectInfoContainer Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -341,13 +341,13 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.SOI 
             {
                 throw new InvalidOperationException("typecode is null, struct not supported");
             }
-            var num = offset;
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var startOffset = offset;
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             // Remains null when the header declares no elements; a present but empty array decodes
             // as an empty array instead.
             SessionObjectInfo[] sessionObjects = null;
-            for (var i = 0; i < num2; i++, offset += readSize)
+            for (var i = 0; i < length; i++, offset += readSize)
             {
                 switch (i)
                 {
@@ -359,7 +359,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.SOI 
                         break;
                 }
             }
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new SessionObjectInfoContainer(sessionObjects);
             return result;
         }
@@ -379,12 +379,12 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Dama
 
         public int Serialize(ref byte[] bytes, int offset, DamageInfo value, IFormatterResolver formatterResolver)
         {
-            var num = offset;
+            var startOffset = offset;
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 3);
             offset += formatterResolver.GetFormatterWithVerify<SessionObjectInfo>().Serialize(ref bytes, offset, value.SourceInfo, formatterResolver);
             offset += formatterResolver.GetFormatterWithVerify<Vector3>().Serialize(ref bytes, offset, value.Direction, formatterResolver);
             offset += formatterResolver.GetFormatterWithVerify<SessionObjectInfo[]>().Serialize(ref bytes, offset, value.TargetInfoArray, formatterResolver);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public DamageInfo Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -393,15 +393,15 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Dama
             {
                 throw new InvalidOperationException("typecode is null, struct not supported");
             }
-            var num = offset;
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var startOffset = offset;
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             // Used as is when the payload is shorter than three elements: default source, zero
             // vector, and null targets.
             var sourceInfo = default(SessionObjectInfo);
             var direction = default(Vector3);
             SessionObjectInfo[] targetInfoArray = null;
-            for (var i = 0; i < num2; i++)
+            for (var i = 0; i < length; i++)
             {
                 switch (i)
                 {
@@ -420,7 +420,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Dama
                 }
                 offset += readSize;
             }
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new DamageInfo(sourceInfo, direction, targetInfoArray);
             return result;
         }
@@ -438,10 +438,10 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Dama
 
         public int Serialize(ref byte[] bytes, int offset, DamageInfoContainer value, IFormatterResolver formatterResolver)
         {
-            var num = offset;
+            var startOffset = offset;
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 1);
             offset += formatterResolver.GetFormatterWithVerify<DamageInfo[]>().Serialize(ref bytes, offset, value.DamageInfos, formatterResolver);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public DamageInfoContainer Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -450,11 +450,11 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Dama
             {
                 throw new InvalidOperationException("typecode is null, struct not supported");
             }
-            var num = offset;
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var startOffset = offset;
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             DamageInfo[] damageInfos = null;
-            for (var i = 0; i < num2; i++, offset += readSize)
+            for (var i = 0; i < length; i++, offset += readSize)
             {
                 switch (i)
                 {
@@ -466,7 +466,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Dama
                         break;
                 }
             }
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new DamageInfoContainer(damageInfos);
             return result;
         }
@@ -485,14 +485,14 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOP 
 
         public int Serialize(ref byte[] bytes, int offset, WorldPosition value, IFormatterResolver formatterResolver)
         {
-            var num = offset;
+            var startOffset = offset;
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 2);
             // WriteSingle stores 32-bit floats, so coordinates carry roughly seven significant
             // digits. For example 35.6812345 degrees holds about five decimal places, on the order
             // of a metre.
             offset += MessagePackBinary.WriteSingle(ref bytes, offset, value.Latitude);
             offset += MessagePackBinary.WriteSingle(ref bytes, offset, value.Longitude);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public WorldPosition Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -501,13 +501,13 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOP 
             {
                 throw new InvalidOperationException("typecode is null, struct not supported");
             }
-            var num = offset;
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var startOffset = offset;
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             var latitude = 0f;
             var longitude = 0f;
             // A payload with only one element leaves longitude at 0.
-            for (var i = 0; i < num2; i++)
+            for (var i = 0; i < length; i++)
             {
                 switch (i)
                 {
@@ -525,7 +525,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOP 
                 }
                 offset += readSize;
             }
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new WorldPosition(latitude, longitude);
             return result;
         }
@@ -545,7 +545,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI 
 
         public int Serialize(ref byte[] bytes, int offset, WorldObjectInfo value, IFormatterResolver formatterResolver)
         {
-            var num = offset;
+            var startOffset = offset;
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 4);
             offset += formatterResolver.GetFormatterWithVerify<SessionObjectInfo>().Serialize(ref bytes, offset, value.SessionObject, formatterResolver);
             offset += formatterResolver.GetFormatterWithVerify<WorldPosition>().Serialize(ref bytes, offset, value.Position, formatterResolver);
@@ -553,7 +553,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI 
             // The nullable ItemId is written as nil when absent, so objects without a weapon still
             // emit four elements.
             offset += formatterResolver.GetFormatterWithVerify<ItemId?>().Serialize(ref bytes, offset, value.ConcreteWeaponId, formatterResolver);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public WorldObjectInfo Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -562,8 +562,8 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI 
             {
                 throw new InvalidOperationException("typecode is null, struct not supported");
             }
-            var num = offset;
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var startOffset = offset;
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             var sessionObject = default(SessionObjectInfo);
             var position = default(WorldPosition);
@@ -571,7 +571,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI 
             // Null when the payload has fewer than four elements, matching the nil case written by
             // Serialize.
             var concreteWeaponId = default(ItemId?);
-            for (var i = 0; i < num2; i++)
+            for (var i = 0; i < length; i++)
             {
                 switch (i)
                 {
@@ -593,7 +593,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI 
                 }
                 offset += readSize;
             }
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new WorldObjectInfo(sessionObject, position, healthInfo, concreteWeaponId);
             return result;
         }
@@ -611,10 +611,10 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI 
 
         public int Serialize(ref byte[] bytes, int offset, WorldObjectInfoContainer value, IFormatterResolver formatterResolver)
         {
-            var num = offset;
+            var startOffset = offset;
             offset += MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 1);
             offset += formatterResolver.GetFormatterWithVerify<WorldObjectInfo[]>().Serialize(ref bytes, offset, value.WorldObjectInfos, formatterResolver);
-            return offset - num;
+            return offset - startOffset;
         }
 
         public WorldObjectInfoContainer Deserialize(byte[] bytes, int offset, IFormatterResolver formatterResolver, out int readSize)
@@ -623,12 +623,12 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI 
             {
                 throw new InvalidOperationException("typecode is null, struct not supported");
             }
-            var num = offset;
-            var num2 = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            var startOffset = offset;
+            var length = MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
             // Stays null when the header declares zero elements.
             WorldObjectInfo[] worldObjectInfos = null;
-            for (var i = 0; i < num2; i++, offset += readSize)
+            for (var i = 0; i < length; i++, offset += readSize)
             {
                 switch (i)
                 {
@@ -640,7 +640,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI 
                         break;
                 }
             }
-            readSize = offset - num;
+            readSize = offset - startOffset;
             var result = new WorldObjectInfoContainer(worldObjectInfos);
             return result;
         }
