@@ -94,8 +94,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.Searc
             // readSize is reported as the total span from the array header to the end of the last
             // element, which the caller uses to continue past this object.
             readSize = offset - startOffset;
-            var result = new PlayerInfo(accountId, sessionId, name, location, rank);
-            return result;
+            return new PlayerInfo(accountId, sessionId, name, location, rank);
         }
     }
 }
@@ -154,8 +153,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.UserL
                 }
             }
             readSize = offset - startOffset;
-            var result = new UserLocationContainer(dictionaryUserLocation);
-            return result;
+            return new UserLocationContainer(dictionaryUserLocation);
         }
     }
 
@@ -206,8 +204,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.UserL
                 }
             }
             readSize = offset - startOffset;
-            var result = new UserSessionIdContainer(userSessionIdArray);
-            return result;
+            return new UserSessionIdContainer(userSessionIdArray);
         }
     }
 }
@@ -256,8 +253,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Heal
                 }
             }
             readSize = offset - startOffset;
-            var result = new HealthInfo(health);
-            return result;
+            return new HealthInfo(health);
         }
     }
 }
@@ -311,8 +307,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.SOI 
                 offset += readSize;
             }
             readSize = offset - startOffset;
-            var result = new SessionObjectInfo(sessionId, itemId);
-            return result;
+            return new SessionObjectInfo(sessionId, itemId);
         }
     }
 
@@ -360,8 +355,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.SOI 
                 }
             }
             readSize = offset - startOffset;
-            var result = new SessionObjectInfoContainer(sessionObjects);
-            return result;
+            return new SessionObjectInfoContainer(sessionObjects);
         }
     }
 }
@@ -421,8 +415,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Dama
                 offset += readSize;
             }
             readSize = offset - startOffset;
-            var result = new DamageInfo(sourceInfo, direction, targetInfoArray);
-            return result;
+            return new DamageInfo(sourceInfo, direction, targetInfoArray);
         }
     }
 
@@ -467,8 +460,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.Dama
                 }
             }
             readSize = offset - startOffset;
-            var result = new DamageInfoContainer(damageInfos);
-            return result;
+            return new DamageInfoContainer(damageInfos);
         }
     }
 }
@@ -526,8 +518,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOP 
                 offset += readSize;
             }
             readSize = offset - startOffset;
-            var result = new WorldPosition(latitude, longitude);
-            return result;
+            return new WorldPosition(latitude, longitude);
         }
     }
 }
@@ -594,8 +585,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI 
                 offset += readSize;
             }
             readSize = offset - startOffset;
-            var result = new WorldObjectInfo(sessionObject, position, healthInfo, concreteWeaponId);
-            return result;
+            return new WorldObjectInfo(sessionObject, position, healthInfo, concreteWeaponId);
         }
     }
 
@@ -641,8 +631,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI 
                 }
             }
             readSize = offset - startOffset;
-            var result = new WorldObjectInfoContainer(worldObjectInfos);
-            return result;
+            return new WorldObjectInfoContainer(worldObjectInfos);
         }
     }
 }
