@@ -145,8 +145,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
 
             // Reports total bytes consumed, including the array header.
             readSize = offset - startOffset;
-            var result =
-                new AnimalModelInfo(__ModelId__,
+            return new AnimalModelInfo(__ModelId__,
                                        __ModelName__,
                                        __ModelHealth__,
                                        __ModelSpeed__,
@@ -156,7 +155,6 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
                                        __ModelAttackTypeId__,
                                        __ModelAbilityTypeId__,
                                        __ModelFoodLootId__);
-            return result;
         }
     }
 }

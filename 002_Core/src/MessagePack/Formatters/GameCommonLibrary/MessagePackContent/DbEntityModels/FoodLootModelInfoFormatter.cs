@@ -101,13 +101,11 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
 
             // Total bytes consumed from the original offset, header included.
             readSize = offset - startOffset;
-            var result =
-                new FoodLootModelInfo(__ModelId__,
+            return new FoodLootModelInfo(__ModelId__,
                                       __ModelName__,
                                       __ModelRarity__,
                                       __ModelFoodLootComponentCount__,
                                       __ModelFoodLootComponentId__);
-            return result;
         }
     }
 }

@@ -105,14 +105,12 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
 
             // Bytes consumed including the header.
             readSize = offset - startOffset;
-            var result =
-                new FoodModelInfo(__ModelId__,
+            return new FoodModelInfo(__ModelId__,
                                   __ModelName__,
                                   __ModelRarity__,
                                   __ModelPointsAmount__,
                                   __ModelExpirationTime__,
                                   __ModelPrice__);
-            return result;
         }
     }
 }

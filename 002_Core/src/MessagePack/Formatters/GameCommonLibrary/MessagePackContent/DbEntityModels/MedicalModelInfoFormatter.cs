@@ -97,13 +97,11 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
 
             // Total bytes consumed, header included.
             readSize = offset - startOffset;
-            var result =
-                new MedicalModelInfo(__ModelId__,
+            return new MedicalModelInfo(__ModelId__,
                                        __ModelName__,
                                        __ModelHealthRecovery__,
                                        __ModelPrice__,
                                        __ModelRarity__);
-            return result;
         }
     }
 }

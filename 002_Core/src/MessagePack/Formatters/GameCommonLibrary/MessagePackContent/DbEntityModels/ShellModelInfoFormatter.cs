@@ -78,10 +78,8 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
 
             // Bytes consumed from the start offset, header included.
             readSize = offset - startOffset;
-            var result =
-                new ShellModelInfo(__ModelId__,
+            return new ShellModelInfo(__ModelId__,
                                    __ModelName__);
-            return result;
         }
     }
 }

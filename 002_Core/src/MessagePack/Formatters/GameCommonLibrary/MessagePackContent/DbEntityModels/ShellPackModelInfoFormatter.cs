@@ -104,14 +104,12 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
 
             // Bytes consumed, header included.
             readSize = offset - startOffset;
-            var result =
-                new ShellPackModelInfo(__ModelId__,
+            return new ShellPackModelInfo(__ModelId__,
                                        __ModelName__,
                                        __ModelRarity__,
                                        __ModelPrice__,
                                        __ModelShellCount__,
                                        __ModelShellTypeId__);
-            return result;
         }
     }
 }

@@ -130,8 +130,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
 
             // Total bytes consumed, header included.
             readSize = offset - startOffset;
-            var result =
-                new WeaponModelInfo(__ModelId__,
+            return new WeaponModelInfo(__ModelId__,
                                        __ModelName__,
                                        __ModelDamage__,
                                        __ModelParticleCount__,
@@ -141,7 +140,6 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
                                        __ModelRarity__,
                                        __ModelPrice__,
                                        __ModelShellTypeId__);
-            return result;
         }
     }
 }

@@ -123,8 +123,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
 
             // Bytes consumed from the start offset, header included.
             readSize = offset - startOffset;
-            var result =
-                new ZombieModelInfo(__ModelId__,
+            return new ZombieModelInfo(__ModelId__,
                                        __ModelName__,
                                        __ModelHealth__,
                                        __ModelSpeed__,
@@ -133,7 +132,6 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.DbEntityMo
                                        __ModelRarity__,
                                        __ModelAttackTypeId__,
                                        __ModelAbilityTypeId__);
-            return result;
         }
     }
 }
