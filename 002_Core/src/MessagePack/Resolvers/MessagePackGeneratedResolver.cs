@@ -506,8 +506,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.Item
 
             // The id is built through its constructor after all elements are read, so both fields
             // must be collected into locals first rather than assigned one by one.
-            var ____result = new global::GameCommonLibrary.MessagePackContent.Item.ItemId(__ItemType__, __ConcreteId__);
-            return ____result;
+            return new global::GameCommonLibrary.MessagePackContent.Item.ItemId(__ItemType__, __ConcreteId__);
         }
     }
 

@@ -59,8 +59,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.Inventory
 
             readSize = offset - startOffset;
 
-            var ____result = new global::GameCommonLibrary.MessagePackContent.Inventory.InventoryItemModelContainer(__UserId__, __InventoryItemModels__, __Money__);
-            return ____result;
+            return new global::GameCommonLibrary.MessagePackContent.Inventory.InventoryItemModelContainer(__UserId__, __InventoryItemModels__, __Money__);
         }
     }
 }

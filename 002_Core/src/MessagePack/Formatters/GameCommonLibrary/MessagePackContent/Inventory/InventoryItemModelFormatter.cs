@@ -64,8 +64,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.Inventory
             // can advance past this element.
             readSize = offset - startOffset;
 
-            var ____result = new global::GameCommonLibrary.MessagePackContent.Inventory.InventoryItemModel(__ItemId__, __InventoryItemCount__, __InventoryItemState__);
-            return ____result;
+            return new global::GameCommonLibrary.MessagePackContent.Inventory.InventoryItemModel(__ItemId__, __InventoryItemCount__, __InventoryItemState__);
         }
     }
 }

@@ -78,8 +78,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.User.Accou
             // next element.
             readSize = offset - startOffset;
 
-            var ____result = new global::GameCommonLibrary.MessagePackContent.User.Account.AccountInfo(__UserId__, __UserName__, __CharacterType__, __InventoryItemModel__, __Friends__);
-            return ____result;
+            return new global::GameCommonLibrary.MessagePackContent.User.Account.AccountInfo(__UserId__, __UserName__, __CharacterType__, __InventoryItemModel__, __Friends__);
         }
     }
 }

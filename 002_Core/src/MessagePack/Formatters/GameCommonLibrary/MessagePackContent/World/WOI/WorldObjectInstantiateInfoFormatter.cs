@@ -59,8 +59,7 @@ namespace MessagePack.Formatters.GameCommonLibrary.MessagePackContent.World.WOI
 
             readSize = offset - startOffset;
 
-            var ____result = new global::GameCommonLibrary.MessagePackContent.World.WOI.WorldObjectInstantiateInfo(__ObjectId__, __ObjectPosition__);
-            return ____result;
+            return new global::GameCommonLibrary.MessagePackContent.World.WOI.WorldObjectInstantiateInfo(__ObjectId__, __ObjectPosition__);
         }
     }
 }
