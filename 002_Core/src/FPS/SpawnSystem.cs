@@ -7,15 +7,13 @@ namespace FPS
     {
         public T Spawn<T>(T prefab, Transform parent) where T : UObject
         {
-            var entity = UObject.Instantiate(prefab, parent.position, parent.rotation, parent);
-            return entity;
+            return UObject.Instantiate(prefab, parent.position, parent.rotation, parent);
         }
 
         public T Spawn<T>(T prefab, Vector3 position) where T : UObject
         {
             // Looking along a zero vector yields the identity rotation.
-            var entity = UObject.Instantiate(prefab, position, Quaternion.LookRotation(Vector3.zero));
-            return entity;
+            return UObject.Instantiate(prefab, position, Quaternion.LookRotation(Vector3.zero));
         }
 
         /// <summary>
@@ -23,8 +21,7 @@ namespace FPS
         /// </summary>
         public T Spawn<T>(T prefab, Vector3 position, Vector3 scale) where T : UObject
         {
-            var entity = UObject.Instantiate(prefab, position, Quaternion.LookRotation(Vector3.zero));
-            return entity;
+            return UObject.Instantiate(prefab, position, Quaternion.LookRotation(Vector3.zero));
         }
 
         public void DestroyObj(UObject obj, float timer = 0)
