@@ -281,8 +281,7 @@ namespace FPS
 
         public Vector3 GetVector2D(Vector3 point)
         {
-            Vector3 target = new Vector3(point.x, transform.position.y, point.z);
-            return target;
+            return new Vector3(point.x, transform.position.y, point.z);
         }
 
         private void OnDrawGizmosSelected()
