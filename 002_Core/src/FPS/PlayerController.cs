@@ -206,11 +206,11 @@ namespace FPS
             CurrentWeaponClientItem = weaponClientItem;
 
             //Remove old weapon event
-            var oldWeapons = CurrentWeapon;
+            var oldWeapon = CurrentWeapon;
             // Null on the first equip, when there is no previous weapon to unhook.
-            if (oldWeapons != null) {
-                oldWeapons.OnMagazineEmptyEvent -= OnWeaponMagazineEmpty;
-                oldWeapons.OnMagazineChanged -= OnMagazineChanged;
+            if (oldWeapon != null) {
+                oldWeapon.OnMagazineEmptyEvent -= OnWeaponMagazineEmpty;
+                oldWeapon.OnMagazineChanged -= OnMagazineChanged;
             }
 
             //Add event for new weapon
