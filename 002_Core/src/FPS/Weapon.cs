@@ -172,8 +172,8 @@ namespace FPS
         {
             // This is the maximum deflection each way on each axis, for example BulletSpread 0.1
             // gives ±4.5 degrees. A negative angle in RotateTowards turns away from direction.
-            float pi2 = 45 * _weaponData.BulletSpread;
-            return Vector3.RotateTowards(vector, direction, Mathf.Deg2Rad * UnityEngine.Random.Range(-pi2, pi2), 0);
+            float maxAngle = 45 * _weaponData.BulletSpread;
+            return Vector3.RotateTowards(vector, direction, Mathf.Deg2Rad * UnityEngine.Random.Range(-maxAngle, maxAngle), 0);
         }
 
         public void ForceReload()
