@@ -140,11 +140,11 @@ namespace FPS
                     // stops the ray.
                     if (Physics.Raycast(_ray, out _hit))
                     {
-                        var session = _hit.collider.GetComponent<SessionAgent>();
-                        if(session != null && !session.AgentDead) 
+                        var agent = _hit.collider.GetComponent<SessionAgent>();
+                        if(agent != null && !agent.AgentDead) 
                         {
                             targets.Add(_hit.collider.GetComponent<SessionAgent>());
-                            _playerController.OnWeaponHitToEnemy(_hit.point, session, _weaponData.Damage);
+                            _playerController.OnWeaponHitToEnemy(_hit.point, agent, _weaponData.Damage);
                         }
                     }
                 }
