@@ -235,9 +235,9 @@ namespace FPS
 
                 if (_objectInRange.ContainsKey(guid))
                 {
-                    var targetSessionObjectInfo = _objectInRange[guid];
-                    var agentPosition = new Vector3(targetSessionObjectInfo.MercatorX - mercX, 0,
-                        targetSessionObjectInfo.MercatorY - mercY) * _fpsSettings.DistanceCoefficient;
+                    var worldObject = _objectInRange[guid];
+                    var agentPosition = new Vector3(worldObject.MercatorX - mercX, 0,
+                        worldObject.MercatorY - mercY) * _fpsSettings.DistanceCoefficient;
                     agents[i].transform.localScale = _fpsSettings.ScaleVector;
                     agents[i].WaprAgentPosition(agentPosition);
                 }
