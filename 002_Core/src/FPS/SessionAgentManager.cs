@@ -250,12 +250,12 @@ namespace FPS
             //Updata Dog gameObject
             if (_dogAgent != null)
             {
-                var playerPosition = _dogAgent.transform.position;
+                var currentDogPosition = _dogAgent.transform.position;
                 // The dog is shifted by the user's mercator movement since the previous update,
                 // scaled, and kept on the ground plane.
                 var dogPosition = new Vector3(mercX - _lastUserMerkator.x, 0, mercY - _lastUserMerkator.y) *
                                   _fpsSettings.DistanceCoefficient;
-                dogPosition += playerPosition;
+                dogPosition += currentDogPosition;
                 dogPosition.y = 0;
                 _dogAgent.transform.localScale = _fpsSettings.ScaleVector;
                 _dogAgent.WaprPosition(dogPosition);
