@@ -329,8 +329,7 @@ namespace FPS
                 }
             }
 
-            DamageInfo sendData = new DamageInfo(caller, callerVector, reciver);
-            _worldContext.SendDamage(sendData);
+            _worldContext.SendDamage(new DamageInfo(caller, callerVector, reciver));
         }
 
         //Clear all agents when mode close
