@@ -163,9 +163,9 @@ namespace FPS
                 _currentWeapon.transform.localEulerAngles = Vector3.zero;
                 // Transform.Find searches direct children by name. A missing "Grip" or "Handle"
                 // passes null to the IK.
-                Transform target = _currentWeapon.transform.Find("Grip");
-                Transform sourse = _currentWeapon.transform.Find("Handle");
-                _modelIk.SetIKTarget(sourse, target);
+                Transform leftHandTarget = _currentWeapon.transform.Find("Grip");
+                Transform rightHandTarget = _currentWeapon.transform.Find("Handle");
+                _modelIk.SetIKTarget(rightHandTarget, leftHandTarget);
                 // 2 selects the pistol pose, 1 any other weapon, and ClearWeapon sets 0 for none.
                 _animationControll.Animator.SetFloat("WeaponValue", args == "Pistol" ? 2 : 1);
             }
