@@ -235,9 +235,9 @@ namespace FPS
 
                 if (_objectInRange.ContainsKey(guid))
                 {
-                    var targetSessionObjectInfo = _objectInRange[guid];
-                    var agentPosition = new Vector3(targetSessionObjectInfo.MercatorX - mercX, 0,
-                        targetSessionObjectInfo.MercatorY - mercY) * _fpsSettings.DistanceCoefficient;
+                    var worldObject = _objectInRange[guid];
+                    var agentPosition = new Vector3(worldObject.MercatorX - mercX, 0,
+                        worldObject.MercatorY - mercY) * _fpsSettings.DistanceCoefficient;
                     agents[i].transform.localScale = _fpsSettings.ScaleVector;
                     agents[i].WaprAgentPosition(agentPosition);
                 }
@@ -250,12 +250,12 @@ namespace FPS
             //Updata Dog gameObject
             if (_dogAgent != null)
             {
-                var playerPosition = _dogAgent.transform.position;
+                var currentDogPosition = _dogAgent.transform.position;
                 // The dog is shifted by the user's mercator movement since the previous update,
                 // scaled, and kept on the ground plane.
                 var dogPosition = new Vector3(mercX - _lastUserMerkator.x, 0, mercY - _lastUserMerkator.y) *
                                   _fpsSettings.DistanceCoefficient;
-                dogPosition += playerPosition;
+                dogPosition += currentDogPosition;
                 dogPosition.y = 0;
                 _dogAgent.transform.localScale = _fpsSettings.ScaleVector;
                 _dogAgent.WaprPosition(dogPosition);
@@ -329,8 +329,7 @@ namespace FPS
                 }
             }
 
-            DamageInfo sendData = new DamageInfo(caller, callerVector, reciver);
-            _worldContext.SendDamage(sendData);
+            _worldContext.SendDamage(new DamageInfo(caller, callerVector, reciver));
         }
 
         //Clear all agents when mode close

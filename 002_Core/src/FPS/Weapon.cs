@@ -140,11 +140,11 @@ namespace FPS
                     // stops the ray.
                     if (Physics.Raycast(_ray, out _hit))
                     {
-                        var session = _hit.collider.GetComponent<SessionAgent>();
-                        if(session != null && !session.AgentDead) 
+                        var agent = _hit.collider.GetComponent<SessionAgent>();
+                        if(agent != null && !agent.AgentDead) 
                         {
                             targets.Add(_hit.collider.GetComponent<SessionAgent>());
-                            _playerController.OnWeaponHitToEnemy(_hit.point, session, _weaponData.Damage);
+                            _playerController.OnWeaponHitToEnemy(_hit.point, agent, _weaponData.Damage);
                         }
                     }
                 }
@@ -172,8 +172,8 @@ namespace FPS
         {
             // This is the maximum deflection each way on each axis, for example BulletSpread 0.1
             // gives ±4.5 degrees. A negative angle in RotateTowards turns away from direction.
-            float pi2 = 45 * _weaponData.BulletSpread;
-            return Vector3.RotateTowards(vector, direction, Mathf.Deg2Rad * UnityEngine.Random.Range(-pi2, pi2), 0);
+            float maxAngle = 45 * _weaponData.BulletSpread;
+            return Vector3.RotateTowards(vector, direction, Mathf.Deg2Rad * UnityEngine.Random.Range(-maxAngle, maxAngle), 0);
         }
 
         public void ForceReload()
