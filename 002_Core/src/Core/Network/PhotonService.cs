@@ -241,7 +241,7 @@ namespace Core.Network
             // The boxed type here is short, and the reply is cast back to short when it is
             // matched.
             _sendDictionary[(byte) ParameterCode.SyncCode] = _syncCode;
-            _sendDictionary[(byte) 10] = request.SerializeData();
+            _sendDictionary[(byte) ParameterCode.ClientData] = request.SerializeData();
 
             // The awaiter is registered before OpCustom, so a reply can never arrive for an
             // unknown sync code. It is registered even if the send then returns false.
