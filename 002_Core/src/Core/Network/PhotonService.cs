@@ -138,11 +138,11 @@ namespace Core.Network
 
                 try
                 {
-                    var responseAwaiterIs = _responseAwaiter.TryGetValue(syncCode, out IResponseAwaiter awaiter);
+                    var hasAwaiter = _responseAwaiter.TryGetValue(syncCode, out IResponseAwaiter awaiter);
                     if (operationResponse.ReturnCode == (short) ErrorCode.Ok)
                     {
                         RemoveResponse(syncCode);
-                        if (responseAwaiterIs)
+                        if (hasAwaiter)
                         {
                             awaiter.OnResponse(data);
                         }
@@ -151,7 +151,7 @@ namespace Core.Network
                             _uniLogger.LogWarningFormat(UniLogCategory.Network,"Ignore response: Sync[{0}]", syncCode);
                         }
                     }
-                    else if (responseAwaiterIs)
+                    else if (hasAwaiter)
                     {
                         RemoveResponse(syncCode);
                         awaiter.ReturnErrorCode((ErrorCode) operationResponse.ReturnCode, operationResponse.DebugMessage);
