@@ -12,10 +12,10 @@ namespace GameCommonLibrary.MessagePackContent.Equipment
         [Key(1)] public readonly GameCommonLibrary.MessagePackContent.Item.ItemId? DogId;
         
         [SerializationConstructor]
-        public EquipmentContainer(GameCommonLibrary.MessagePackContent.Item.ItemId? weaponId, GameCommonLibrary.MessagePackContent.Item.ItemId? dogIdId)
+        public EquipmentContainer(GameCommonLibrary.MessagePackContent.Item.ItemId? weaponId, GameCommonLibrary.MessagePackContent.Item.ItemId? dogId)
         {
             WeaponId = weaponId;
-            DogId = dogIdId;
+            DogId = dogId;
         }
     }
 }
