@@ -11,13 +11,12 @@ namespace GameCommonLibrary.MessagePackContent.World.WOI
         [Key(1)] public readonly WorldPosition ObjectPosition;
         
         /// <summary>
-        /// Only the parameter position must match key 0. The differing name oItemId does not affect
-        /// it.
+        /// Only the parameter position must match key 0.
         /// </summary>
         [SerializationConstructor]
-        public WorldObjectInstantiateInfo(ItemId oItemId, WorldPosition objectPosition)
+        public WorldObjectInstantiateInfo(ItemId objectId, WorldPosition objectPosition)
         {
-            ObjectId = oItemId;
+            ObjectId = objectId;
             ObjectPosition = objectPosition;
         }
     }
