@@ -9,9 +9,9 @@ namespace GameCommonLibrary.MessagePackContent.World.SOI
         [Key(0)] public readonly SessionObjectInfo[] SessionObjects;
         
         [SerializationConstructor]
-        public SessionObjectInfoContainer(SessionObjectInfo[] sessionObject)
+        public SessionObjectInfoContainer(SessionObjectInfo[] sessionObjects)
         {
-            SessionObjects = sessionObject;
+            SessionObjects = sessionObjects;
         }
 
         public override string ToString()
