@@ -4,11 +4,11 @@ using GameCommonLibrary.DataProtocolCode;
 namespace Core.Network.Messages
 {
     /// <summary>
-    /// The argument is named foodItemId, but it is a Guid sent with the PickUpItem code.
+    /// The argument is the world item's Guid, sent with the PickUpItem code.
     /// </summary>
     public sealed class CollectItemRequest : RequestBase<Guid, bool>
     {
-        public CollectItemRequest(Guid foodItemId, Action<bool> responseCallback) : base(foodItemId, responseCallback)
+        public CollectItemRequest(Guid itemId, Action<bool> responseCallback) : base(itemId, responseCallback)
         {
         }
 
