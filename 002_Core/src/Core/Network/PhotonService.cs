@@ -138,11 +138,11 @@ namespace Core.Network
 
                 try
                 {
-                    var responseAwaiterIs = _responseAwaiter.TryGetValue(syncCode, out IResponseAwaiter awaiter);
+                    var hasAwaiter = _responseAwaiter.TryGetValue(syncCode, out IResponseAwaiter awaiter);
                     if (operationResponse.ReturnCode == (short) ErrorCode.Ok)
                     {
                         RemoveResponse(syncCode);
-                        if (responseAwaiterIs)
+                        if (hasAwaiter)
                         {
                             awaiter.OnResponse(data);
                         }
@@ -151,7 +151,7 @@ namespace Core.Network
                             _uniLogger.LogWarningFormat(UniLogCategory.Network,"Ignore response: Sync[{0}]", syncCode);
                         }
                     }
-                    else if (responseAwaiterIs)
+                    else if (hasAwaiter)
                     {
                         RemoveResponse(syncCode);
                         awaiter.ReturnErrorCode((ErrorCode) operationResponse.ReturnCode, operationResponse.DebugMessage);
@@ -241,7 +241,7 @@ namespace Core.Network
             // The boxed type here is short, and the reply is cast back to short when it is
             // matched.
             _sendDictionary[(byte) ParameterCode.SyncCode] = _syncCode;
-            _sendDictionary[(byte) 10] = request.SerializeData();
+            _sendDictionary[(byte) ParameterCode.ClientData] = request.SerializeData();
 
             // The awaiter is registered before OpCustom, so a reply can never arrive for an
             // unknown sync code. It is registered even if the send then returns false.
