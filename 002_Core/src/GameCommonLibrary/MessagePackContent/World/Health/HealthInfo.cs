@@ -18,7 +18,7 @@ namespace GameCommonLibrary.MessagePackContent.World.Health
         /// </summary>
         [IgnoreMember]
         // ReSharper disable once MemberCanBePrivate.Global
-        public bool Dead => Health <= 0 ? true : false;
+        public bool Dead => Health <= 0;
 
         public override string ToString()
         {
