@@ -49,12 +49,12 @@ namespace Core.Ui.Popups
             UpdateFriendsList();
         }
 
-        private void OnLocationUpdated(Dictionary<Guid?, string> obj)
+        private void OnLocationUpdated(Dictionary<Guid?, string> locationNames)
         {
         }
 
 
-        private void OnFriendStatusChanged(FriendInfo obj)
+        private void OnFriendStatusChanged(FriendInfo friendInfo)
         {
             UpdateFriendsList();
         }

@@ -75,7 +75,7 @@ namespace Core.Ui.Popups
             _hungryStatusImage.color = progressValue.Color;
         }
 
-        private void OnRescuedPeopleUpdate(RescuedPeopleInfo obj)
+        private void OnRescuedPeopleUpdate(RescuedPeopleInfo rescuedPeople)
         {
             UpdateUi();
         }

@@ -101,12 +101,12 @@ namespace Core.Ui.Popups
 			_currentMoneyText.text = currentMoney.ToString();
 		}
 
-		private void OnItemClicked(ProductItem obj)
+		private void OnItemClicked(ProductItem productItem)
 		{
 			
-			var itemConfig =_itemDatabase.GetItem<InventoryItemBase>(obj.Model.ProductInfo.ItemId);
+			var itemConfig =_itemDatabase.GetItem<InventoryItemBase>(productItem.Model.ProductInfo.ItemId);
 			var popup = OpenPopup<PurchaseProductPopup>();
-			popup.Init(itemConfig, obj.Model.ProductInfo);
+			popup.Init(itemConfig, productItem.Model.ProductInfo);
 		}
 
 		private void OnBuyGoldClicked()
