@@ -141,7 +141,7 @@ namespace Core.Ui.Popups
             switch (_currentFilter)
             {
                 case FriendStatus.Approval:
-                    System.Action<bool> callback = result =>
+                    System.Action<bool> removeCallback = result =>
                     {
                         if (result)
                         {
@@ -150,10 +150,10 @@ namespace Core.Ui.Popups
                     };
                 
                     var removePopup = OpenPopup<AcceptMessagePopup>();
-                    removePopup.Init("Friend removing", "Are you sure to remove this friend?", "Yes", "No", callback);
+                    removePopup.Init("Friend removing", "Are you sure to remove this friend?", "Yes", "No", removeCallback);
                     break;
                 case FriendStatus.Unconfirmed:
-                    System.Action<bool> callback1 = result =>
+                    System.Action<bool> revokeCallback = result =>
                     {
                         if (result)
                         {
@@ -162,7 +162,7 @@ namespace Core.Ui.Popups
                     };
                 
                     var revokePopup = OpenPopup<AcceptMessagePopup>();
-                    revokePopup.Init("Decline invite", "Remove invitation from this player?", "Yes", "No", callback1);
+                    revokePopup.Init("Decline invite", "Remove invitation from this player?", "Yes", "No", revokeCallback);
                     break;
             }
         }
@@ -197,15 +197,15 @@ namespace Core.Ui.Popups
                     playerProfilePopup.SetAccountIdAndUpdate(item.FriendInfo.AccountId);
                     break;
                 case FriendStatus.Unconfirmed:
-                    System.Action<bool> callback1 = result =>
+                    System.Action<bool> approveCallback = result =>
                     {
                         if (result)
                         {
                             PlayerContext.ApproveFriend(accountId);
                         }
                     };
-                    var revokePopup = OpenPopup<AcceptMessagePopup>();
-                    revokePopup.Init("Friend invitation", "Add this player to friends?", "Yes", "No", callback1);
+                    var approvePopup = OpenPopup<AcceptMessagePopup>();
+                    approvePopup.Init("Friend invitation", "Add this player to friends?", "Yes", "No", approveCallback);
                     break;
             }
         }
