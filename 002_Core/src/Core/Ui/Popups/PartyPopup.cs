@@ -118,9 +118,8 @@ namespace Core.Ui.Popups
         /// </summary>
         private PartyMemberInfo[] GetFilteredPartyMembers()
         {
-            PartyMemberInfo[] members = PartyContext.PartyMembers.Value.Values
+            return PartyContext.PartyMembers.Value.Values
                 .Where(c => c.SessionId != PlayerContext.SessionGuid).ToArray();
-            return members;
         }
         
     }

@@ -111,7 +111,7 @@ namespace Core.Ui.Popups
 
 		private void OnBuyGoldClicked()
 		{
-			var popup = OpenPopup<InAppStorePopup>();
+			OpenPopup<InAppStorePopup>();
 		}
 
 		/// <summary>
