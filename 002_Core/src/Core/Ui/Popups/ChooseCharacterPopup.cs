@@ -110,11 +110,11 @@ namespace Core.Ui.Popups
             var loadingPopup = OpenPopup<LoadingDataPopup>();
             // The result flag is ignored: both popups close whether or not the server accepted the
             // class.
-            var chooseCharacterCallback = new System.Action<bool>(b =>
+            System.Action<bool> chooseCharacterCallback = b =>
             {
                 loadingPopup.ClosePopup();
                 ClosePopup();
-            });
+            };
 
             _playerContext.ChooseCharacterClass(_currentPage.CharacterType, chooseCharacterCallback);
         }

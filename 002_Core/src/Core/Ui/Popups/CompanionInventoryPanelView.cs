@@ -65,10 +65,10 @@ namespace Core.Ui.Popups
         private void TakeOff()
         {
             var loadingPopup = OpenPopup<LoadingDataPopup>();
-            var takeOffCallback = new System.Action<bool>((bool b) =>
+            System.Action<bool> takeOffCallback = b =>
             {
                 loadingPopup.ClosePopup();
-            });
+            };
             
             // Companion slot is fixed to ItemType.Dog; the item id is not needed to take it off.
             _equipment.TakeOff(ItemType.Dog, takeOffCallback);
@@ -79,10 +79,10 @@ namespace Core.Ui.Popups
             var loadingPopup = OpenPopup<LoadingDataPopup>();
             // The loading popup closes whatever the result; the view refreshes through the
             // equipment OnChanged event instead.
-            var equipCallback = new System.Action<bool>((bool b) =>
+            System.Action<bool> equipCallback = b =>
             {
                 loadingPopup.ClosePopup();
-            });
+            };
             
             _equipment.Equip(ItemType.Dog, CurrentItem.Id, equipCallback);
         }

@@ -85,11 +85,11 @@ namespace Core.Ui.Popups
             // The loading popup blocks input until the callback fires; it and this popup close on
             // success or failure alike.
             var loadingDataPopup = OpenPopup<LoadingDataPopup>();
-            var collectCallback = new Action<bool>(b =>
+            Action<bool> collectCallback = b =>
             {
                 loadingDataPopup.ClosePopup();
                 ClosePopup();
-            });
+            };
             
             _playerContext.CollectWorldItem(_itemWorldObject.Id, collectCallback);
         }
