@@ -123,11 +123,11 @@ namespace Core.Ui.Popups
         /// </summary>
         private void UpdateChannelsUi()
         {
-            bool voiceEnabled = _soundManager.GetChannelStatus(AudioChannel.SFX);
+            bool soundEnabled = _soundManager.GetChannelStatus(AudioChannel.SFX);
             bool backgroundEnabled = _soundManager.GetChannelStatus(AudioChannel.Background);
             
-            _soundStatusText.text = voiceEnabled ? "On" : "Off";
-            _soundStatusText.color = voiceEnabled ? _enabledTextColor : _disabledTextColor;
+            _soundStatusText.text = soundEnabled ? "On" : "Off";
+            _soundStatusText.color = soundEnabled ? _enabledTextColor : _disabledTextColor;
             
             _musicStatusText.text = backgroundEnabled ? "On" : "Off";
             _musicStatusText.color = backgroundEnabled ? _enabledTextColor : _disabledTextColor;
