@@ -45,14 +45,14 @@ namespace Core.Ui.Popups
 			
 			try
 			{
-				var productIds = _storeContext.InAppProducts.Value;
+				var products = _storeContext.InAppProducts.Value;
 
 				// The products are matched to tiles by index, so there must be at least as many
 				// tiles as products. Any exception is logged and stops the filling at that point.
-				for (int i = 0; i < productIds.Length; i++)
+				for (int i = 0; i < products.Length; i++)
 				{
 					InAppProductItem item = _productItems[i];
-					IAPProductInfo productData = productIds[i];
+					IAPProductInfo productData = products[i];
 					item.Init(productData);
 					item.OnClickedEvent += OnPurchaseItem;	
 				}
