@@ -57,16 +57,16 @@ namespace Core.Data
             {
                 case PartyMemberStatus.AwaitingVote:
                     var votePopup = UiManager.OpenPopup<PartyVotePopup>();
-                    var remoteMessage = $"Vote for remove {memberInfo.Name} from party";
+                    var voteMessage = $"Vote for remove {memberInfo.Name} from party";
                     // The popup's yes or no is sent as this player's vote on the removal.
-                    votePopup.Init(remoteMessage, state => { VoteRemove(state); });
+                    votePopup.Init(voteMessage, state => { VoteRemove(state); });
                     break;
 
                 case PartyMemberStatus.AwaitingApproval:
-                    var s = UiManager.OpenPopup<PartyVotePopup>();
-                    var onFriendRequestMessage = $"Player {memberInfo.Name} invite you to party";
+                    var invitePopup = UiManager.OpenPopup<PartyVotePopup>();
+                    var inviteMessage = $"Player {memberInfo.Name} invite you to party";
                     // The popup's answer accepts or declines the invitation.
-                    s.Init(onFriendRequestMessage, state => { JoinToParty(state); });
+                    invitePopup.Init(inviteMessage, state => { JoinToParty(state); });
                     break;
             }
         }
