@@ -374,7 +374,7 @@ namespace Core.Player
         {
             try
             {
-                var friendSessionId = friendInfo.AccountId;
+                var friendAccountId = friendInfo.AccountId;
 
                 switch (friendInfo.Status)
                 {
@@ -384,18 +384,18 @@ namespace Core.Player
 
                         // Pending, unconfirmed and approved friends are all kept in the
                         // dictionary. Insert or replace keeps one entry per account.
-                        if (Friends.ContainsKey(friendSessionId))
-                            Friends[friendSessionId] = friendInfo;
+                        if (Friends.ContainsKey(friendAccountId))
+                            Friends[friendAccountId] = friendInfo;
                         else
-                            Friends.Add(friendSessionId, friendInfo);
+                            Friends.Add(friendAccountId, friendInfo);
                         break;
 
                     case FriendStatus.Revoked:
                         // Removing a key that is not present returns false without throwing.
-                        Friends.Remove(friendSessionId);
+                        Friends.Remove(friendAccountId);
                         break;
                     case FriendStatus.None:
-                        Friends.Remove(friendSessionId);
+                        Friends.Remove(friendAccountId);
                         break;
                 }
 
