@@ -70,11 +70,11 @@ namespace Core.Player
         private void UpdatePosition(WorldPosition position)
         {
             // GeoToMercator takes longitude first and returns [x, y].
-            var vercarotor = MapMathUtility.GeoToMercator(position.Longitude, position.Latitude);
+            var mercator = MapMathUtility.GeoToMercator(position.Longitude, position.Latitude);
 
             // The mercator position is set before the notify, since subscribers (the FPS view
             // range) read it.
-            _userMercator = new Vector2(vercarotor[0], vercarotor[1]);
+            _userMercator = new Vector2(mercator[0], mercator[1]);
             _location.SetValueAndForceNotify(position);
 
             // This sends the service's current location rather than the passed position, and Value
