@@ -37,7 +37,7 @@ namespace Core.GPS
             OnWorldObjectMove(guid, worldObjectInfo);
         }
 
-        private void WorldContextOnWorldObjectExit(Guid guid, SessionObjectInfo worldObjectInfo)
+        private void WorldContextOnWorldObjectExit(Guid guid, SessionObjectInfo sessionObjectInfo)
         {
             OnWorldObjectRemove(guid);
         }
