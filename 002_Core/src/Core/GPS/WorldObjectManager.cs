@@ -97,8 +97,7 @@ namespace Core.GPS
         {
             ItemId id = info.SessionObject.ItemId;
             var position = info.Position;
-            var wo = new WorldObject(position.Longitude, position.Latitude, info.SessionObject.SessionId, id, info.ConcreteWeaponId);
-            return wo;
+            return new WorldObject(position.Longitude, position.Latitude, info.SessionObject.SessionId, id, info.ConcreteWeaponId);
         }
     }
 
