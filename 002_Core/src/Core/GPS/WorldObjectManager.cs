@@ -82,10 +82,10 @@ namespace Core.GPS
                 }
                 return;
             }
-            var wo = CreateWorldObjectFromInfo(worldObjectInfo);
-            _worldObjects.Add(guid, wo);
+            var worldObject = CreateWorldObjectFromInfo(worldObjectInfo);
+            _worldObjects.Add(guid, worldObject);
             if (OnAddObject != null)
-                OnAddObject(wo);
+                OnAddObject(worldObject);
         }
 
         private void OnUserWorldExit()
