@@ -62,16 +62,16 @@ namespace Core.Utility
 			dist2 = Math.Abs(R * Math.Acos(Math.Min(1, vectorP2 * vectorP2 + vectorY * vectorY * cosP1P2)));
 			dist = (dist1 + dist2) / 2;
 
-			var a = (R * Math.Acos(vectorP1 * vectorP2 + vectorX * vectorY));
+			var northSouthDist = (R * Math.Acos(vectorP1 * vectorP2 + vectorX * vectorY));
 			// Acos returns NaN when rounding pushes its argument past 1, so that leg is treated as
 			// zero.
-			if (double.IsNaN(a))
+			if (double.IsNaN(northSouthDist))
 			{
-				a = 0;
+				northSouthDist = 0;
 			}
 
 			// Combines the north-south leg and the averaged east-west leg as perpendicular sides.
-			var vector = new Vector2(Convert.ToSingle(a), Convert.ToSingle(dist));
+			var vector = new Vector2(Convert.ToSingle(northSouthDist), Convert.ToSingle(dist));
 			Debug.Log(vector.magnitude);
 
 			return vector.magnitude;
