@@ -21,8 +21,7 @@ namespace Core.Pool
             // Prewarmed objects go through Push, so each receives OnPoolPush before its first use.
             for (var i = 0; i < initialSize; i++)
             {
-                var element = _createInstanceFunc.Invoke();
-                Push(element);
+                Push(_createInstanceFunc.Invoke());
             }
         }
 
