@@ -37,7 +37,7 @@ namespace Core.GPS
             OnWorldObjectMove(guid, worldObjectInfo);
         }
 
-        private void WorldContextOnWorldObjectExit(Guid guid, SessionObjectInfo worldObjectInfo)
+        private void WorldContextOnWorldObjectExit(Guid guid, SessionObjectInfo sessionObjectInfo)
         {
             OnWorldObjectRemove(guid);
         }
@@ -82,10 +82,10 @@ namespace Core.GPS
                 }
                 return;
             }
-            var wo = CreateWorldObjectFromInfo(worldObjectInfo);
-            _worldObjects.Add(guid, wo);
+            var worldObject = CreateWorldObjectFromInfo(worldObjectInfo);
+            _worldObjects.Add(guid, worldObject);
             if (OnAddObject != null)
-                OnAddObject(wo);
+                OnAddObject(worldObject);
         }
 
         private void OnUserWorldExit()
@@ -97,8 +97,7 @@ namespace Core.GPS
         {
             ItemId id = info.SessionObject.ItemId;
             var position = info.Position;
-            var wo = new WorldObject(position.Longitude, position.Latitude, info.SessionObject.SessionId, id, info.ConcreteWeaponId);
-            return wo;
+            return new WorldObject(position.Longitude, position.Latitude, info.SessionObject.SessionId, id, info.ConcreteWeaponId);
         }
     }
 
