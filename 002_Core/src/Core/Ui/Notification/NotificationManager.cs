@@ -21,9 +21,9 @@ namespace Core.Ui.Notification
         #endregion
 
         #region Constructor
-        private NotificationManager(UiManager uiCanvas, UiSettings uiSettings, DiContainer diContainer)
+        private NotificationManager(UiManager uiManager, UiSettings uiSettings, DiContainer diContainer)
         {
-            _uiCanvas = uiCanvas.UiCanvas;
+            _uiCanvas = uiManager.UiCanvas;
             _messagePrefab = uiSettings.NotificationMessage;
             _diContainer = diContainer;
             // The pool grows through InstantiateMessage when it is empty. Its initial size is 1.
