@@ -75,13 +75,13 @@ namespace Core.Ui.Map
 		#region Injections
 		
 		[Inject]
-		protected void Construct(LocationDataContext locationContext, WorldObjectManager worldManager, TextureDatabase textureProvider, UiManager uiManager, PlayerDataContext playerMapManager, global::World.WorldDataContext worldContext)
+		protected void Construct(LocationDataContext locationContext, WorldObjectManager worldManager, TextureDatabase textureDatabase, UiManager uiManager, PlayerDataContext playerContext, global::World.WorldDataContext worldContext)
 		{
 			WorldContext = worldContext;
 			WorldManager = worldManager;
-			TextureDatabase = textureProvider;
+			TextureDatabase = textureDatabase;
 			UiManager = uiManager;
-			PlayerContext = playerMapManager;
+			PlayerContext = playerContext;
 			LocationContext = locationContext;
 		}
 		#endregion
