@@ -260,9 +260,9 @@ namespace Core.Ui.Map
 			
 			AddUserMarkerToMap();
 			
-			foreach (KeyValuePair<Guid, global::Map.WorldObject> wolrdObject in WorldManager.WorldObjects)
+			foreach (KeyValuePair<Guid, global::Map.WorldObject> worldObjectEntry in WorldManager.WorldObjects)
 			{
-				global::Map.WorldObject worldObject = wolrdObject.Value;
+				global::Map.WorldObject worldObject = worldObjectEntry.Value;
 				AddObjectToMap(worldObject);
 			}
 		}
