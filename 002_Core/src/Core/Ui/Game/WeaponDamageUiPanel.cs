@@ -42,12 +42,12 @@ namespace Core.Ui.Game
             PlayerController.OnHit -= OnPlayerHit;
         }
 
-        private void OnPlayerHit(Vector3 hitPoint, HealthInfo arg2)
+        private void OnPlayerHit(Vector3 hitPoint, HealthInfo healthInfo)
         {
             // Points behind the camera give a negative z that is not checked, so their x and y can
             // still land on screen.
             Vector3 viewportPoint = _camera.WorldToViewportPoint(hitPoint);
-            ShowDamageInfoText(viewportPoint, arg2, 2f);
+            ShowDamageInfoText(viewportPoint, healthInfo, 2f);
         }
 
         private Camera _camera;
