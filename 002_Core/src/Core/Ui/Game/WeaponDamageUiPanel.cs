@@ -74,8 +74,7 @@ namespace Core.Ui.Game
 
         private DamageTextItem InstantiateDamageTextItem()
         {
-            DamageTextItem damageTextItem = Instantiate(_textItemPrefab, _textItemsParent);
-            return damageTextItem;
+            return Instantiate(_textItemPrefab, _textItemsParent);
         }
 
         private Vector2 FromViewportToCanvasSpace(Vector2 viewportPoint)
