@@ -43,10 +43,10 @@ namespace Core.Ui.Game
             // arrive.
             _playerController.SetCrosshairPosition(_hudCrosshairPanel.GetCrosshairScreenPosition());
 
-            // Event names are crossed. The two-argument ammo event goes to the handler that sets
-            // both counts, and the magazine event goes to the single-count handler.
-            _playerController.OnWeaponAmmoChangedEvent += OnMagazineAmmoChanged;
-            _playerController.OnMagazineAmmoChanged += OnWeaponMagazineChanged;
+            // The two-argument ammo event goes to the handler that sets both counts, and the
+            // magazine event goes to the single-count handler.
+            _playerController.OnWeaponAmmoChangedEvent += OnWeaponAmmoChanged;
+            _playerController.OnMagazineAmmoChanged += OnMagazineAmmoChanged;
             _playerController.OnTotalAmmoChanged += OnTotalAmmoChanged;
 
             _hudCrosshairPanel.OnCrosshairPositionChangedEvent += OnCrosshairPositionChanged;
@@ -73,8 +73,8 @@ namespace Core.Ui.Game
 
         protected override void OnDestroy()
         {
-            _playerController.OnWeaponAmmoChangedEvent -= OnMagazineAmmoChanged;
-            _playerController.OnMagazineAmmoChanged -= OnWeaponMagazineChanged;
+            _playerController.OnWeaponAmmoChangedEvent -= OnWeaponAmmoChanged;
+            _playerController.OnMagazineAmmoChanged -= OnMagazineAmmoChanged;
             _playerController.OnTotalAmmoChanged -= OnTotalAmmoChanged;
 
             _hudCrosshairPanel.OnCrosshairPositionChangedEvent -= OnCrosshairPositionChanged;
@@ -120,12 +120,12 @@ namespace Core.Ui.Game
             _playerController.ReleaseWeapon();
         }
 
-        private void OnMagazineAmmoChanged(int magazineAmmoCount, int totalAmmoCount)
+        private void OnWeaponAmmoChanged(int magazineAmmoCount, int totalAmmoCount)
         {
             _hudAmmoPanel.SetAmmo(magazineAmmoCount, totalAmmoCount);
         }
 
-        private void OnWeaponMagazineChanged(int magazineAmmoCount)
+        private void OnMagazineAmmoChanged(int magazineAmmoCount)
         {
             _hudAmmoPanel.SetMagazineAmmo(magazineAmmoCount);
         }
