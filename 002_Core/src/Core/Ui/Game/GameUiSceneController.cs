@@ -97,7 +97,7 @@ namespace Core.Ui.Game
 
         private void OnSettingsClicked()
         {
-            GameMenuPopup popup = OpenPopup<GameMenuPopup>();
+            OpenPopup<GameMenuPopup>();
         }
 
         private void OnReloadWeaponClicked()
