@@ -92,14 +92,14 @@ namespace Core.Ui.MainMenu
         {
             var loadingPopup = OpenPopup<LoadingDataPopup>();
             // The thanks message appears only when the server grants the reward.
-            Action<bool> action = (b) =>
+            Action<bool> responseCallback = (isGranted) =>
             {
                 loadingPopup.ClosePopup();
                 var infoMessagePopup = OpenPopup<InfoMessagePopup>();
-                infoMessagePopup.Init(b ? "Thanks!" : "Sorry", b ? "The award will now be credited" : "The award was not granted", "OK");
+                infoMessagePopup.Init(isGranted ? "Thanks!" : "Sorry", isGranted ? "The award will now be credited" : "The award was not granted", "OK");
             };
 
-            GetAdRewardRequest request = new GetAdRewardRequest(action);
+            GetAdRewardRequest request = new GetAdRewardRequest(responseCallback);
             _photonService.SendReliableRequest(request);
         }
 
