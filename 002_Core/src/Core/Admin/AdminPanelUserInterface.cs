@@ -119,18 +119,18 @@ namespace Core.Admin
             var count = Convert.ToInt32(_itemsCountText.text);
             
             // The callback receives the add result as a bool, which is logged.
-            _dataContext.PlayerDataContext.TryAddInventoryItem(itemId, count, (b) =>
+            _dataContext.PlayerDataContext.TryAddInventoryItem(itemId, count, (isAdded) =>
             {
-                UniLogger.Log(UniLogCategory.Common, $"Inventory itemd add: {b}");
+                UniLogger.Log(UniLogCategory.Common, $"Inventory itemd add: {isAdded}");
             });
         }
         
         private void BuildCommandsPanel()
         {
-            foreach (KeyValuePair<string,IDebugCommand> commandKey in _commandsList)
+            foreach (KeyValuePair<string,IDebugCommand> commandEntry in _commandsList)
             {
                 var commandItem = Instantiate(_commandItemSample, _commandItemsContainer);
-                commandItem.Initialize(commandKey.Value, commandKey.Key);
+                commandItem.Initialize(commandEntry.Value, commandEntry.Key);
                 commandItem.gameObject.SetActive(true);
             }
         }
@@ -181,8 +181,8 @@ namespace Core.Admin
 
         private void SpawnEntityInPosition(ItemId entityId, WorldPosition position)
         {
-            var messageDate = new AdminCreateObjectRequest(new WorldObjectInstantiateInfo(entityId, position), null);
-            _photon.SendReliableRequest(messageDate);
+            var request = new AdminCreateObjectRequest(new WorldObjectInstantiateInfo(entityId, position), null);
+            _photon.SendReliableRequest(request);
         }
     }
 }
