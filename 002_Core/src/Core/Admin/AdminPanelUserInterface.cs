@@ -111,7 +111,7 @@ namespace Core.Admin
         {
             // The index is cast straight to ItemType, which matches only when the enum values run
             // 0, 1, 2 in declaration order.
-            var type = (ItemType) ((byte) _itemTypeDropdown.value);
+            var type = (ItemType) _itemTypeDropdown.value;
             // Convert throws FormatException on empty or non-numeric text and OverflowException on
             // out-of-range values.
             var id = Convert.ToUInt32(_itemIdText.text);
