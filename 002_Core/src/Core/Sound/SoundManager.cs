@@ -228,10 +228,10 @@ namespace Core.Sound
         private ISoundSource GetAudioSource()
         {
             // A Guid in the name keeps every source GameObject's name unique.
-            var soundSource = new GameObject($"SoundSource - {Guid.NewGuid()}").AddComponent<AudioSource>();
-            soundSource.transform.SetParent(SourcesRoot);
+            var audioSource = new GameObject($"SoundSource - {Guid.NewGuid()}").AddComponent<AudioSource>();
+            audioSource.transform.SetParent(SourcesRoot);
             
-            return new SoundSource(soundSource);
+            return new SoundSource(audioSource);
         }
     }
 }
