@@ -84,11 +84,11 @@ namespace Core.Sound
         private void CacheSounds()
         {
             Dictionary<SoundType, AudioClip> audioClips = new Dictionary<SoundType, AudioClip>();
-            foreach (SoundTypeConfig pair in _soundConfigs)
+            foreach (SoundTypeConfig soundTypeConfig in _soundConfigs)
             {
                 // Each sound type may appear only once; a duplicate makes Add throw on the first
                 // lookup.
-                audioClips.Add(pair.Type, pair.AudioClip);
+                audioClips.Add(soundTypeConfig.Type, soundTypeConfig.AudioClip);
             }
             
             _cachedSounds = audioClips;
