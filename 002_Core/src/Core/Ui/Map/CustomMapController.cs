@@ -75,13 +75,13 @@ namespace Core.Ui.Map
 		#region Injections
 		
 		[Inject]
-		protected void Construct(LocationDataContext locationContext, WorldObjectManager worldManager, TextureDatabase textureProvider, UiManager uiManager, PlayerDataContext playerMapManager, global::World.WorldDataContext worldContext)
+		protected void Construct(LocationDataContext locationContext, WorldObjectManager worldManager, TextureDatabase textureDatabase, UiManager uiManager, PlayerDataContext playerContext, global::World.WorldDataContext worldContext)
 		{
 			WorldContext = worldContext;
 			WorldManager = worldManager;
-			TextureDatabase = textureProvider;
+			TextureDatabase = textureDatabase;
 			UiManager = uiManager;
-			PlayerContext = playerMapManager;
+			PlayerContext = playerContext;
 			LocationContext = locationContext;
 		}
 		#endregion
@@ -260,9 +260,9 @@ namespace Core.Ui.Map
 			
 			AddUserMarkerToMap();
 			
-			foreach (KeyValuePair<Guid, global::Map.WorldObject> wolrdObject in WorldManager.WorldObjects)
+			foreach (KeyValuePair<Guid, global::Map.WorldObject> worldObjectEntry in WorldManager.WorldObjects)
 			{
-				global::Map.WorldObject worldObject = wolrdObject.Value;
+				global::Map.WorldObject worldObject = worldObjectEntry.Value;
 				AddObjectToMap(worldObject);
 			}
 		}
