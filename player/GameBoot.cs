@@ -30,11 +30,11 @@ namespace Player
             {
                 for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
                 {
-                    var candidate = Path.Combine(dir.FullName, "002_Core", "Resources");
+                    var candidate = Path.Combine(dir.FullName, "Resources");
                     if (Directory.Exists(candidate))
                         return candidate;
                 }
-                throw new DirectoryNotFoundException("002_Core/Resources not found above " + AppContext.BaseDirectory);
+                throw new DirectoryNotFoundException("Resources not found above " + AppContext.BaseDirectory);
             }
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads plug-in's external API (GoogleMobileAds.Api): MobileAds, AdRequest,
 // Reward, CustomNativeEventArgs and the rewarded video singleton. Shares the project-held types in
-// 002_Core/src/GoogleMobileAds (AdFailedToLoadEventArgs, IAdLoaderClient). A video loads on the frame after
+// src/GoogleMobileAds (AdFailedToLoadEventArgs, IAdLoaderClient). A video loads on the frame after
 // it is requested (as the real plug-in answers later, never inside LoadAd) and, when shown, rewards at once.
 using System;
 using System.Collections;
